@@ -79,7 +79,7 @@ namespace GaltaRa.Utilities.General
         /// </summary>
         public GeoPoint(GeoPoint geo, double heading, double distance)
         {
-            double[] points = Math.calcCoords(geo.LAT, geo.LON, distance, heading);
+            double[] points = Math.CalculateCoordinates(geo.LAT, geo.LON, distance, heading);
             this.LAT = points[0];
             this.LON = points[1];
             this.ELEV = geo.getELEV();
@@ -283,11 +283,11 @@ namespace GaltaRa.Utilities.General
         }
         public double distance(GeoPoint geo)
         {
-            return Math.distance(this.LAT, this.LON, geo.LAT, geo.LON);
+            return Math.Distance(this.LAT, this.LON, geo.LAT, geo.LON);
         }
         public double heading(GeoPoint geo)
         {
-            return Math.heading(this.LAT, this.LON, geo.LAT, geo.LON);
+            return Math.Heading(this.LAT, this.LON, geo.LAT, geo.LON);
         }
 
 
@@ -378,13 +378,13 @@ namespace GaltaRa.Utilities.General
                     str = System.Math.Abs(SEC_LAT).ToString().PadLeft(count, '0');
                     break;
                 case "d":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decDEG_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decDEG_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
                 case "m":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decMIN_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decMIN_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
                 case "s":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decSEC_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decSEC_LAT, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
             }
             return str;
@@ -404,13 +404,13 @@ namespace GaltaRa.Utilities.General
                     str = System.Math.Abs(SEC_LON).ToString().PadLeft(count, '0');
                     break;
                 case "d":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decDEG_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decDEG_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
                 case "m":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decMIN_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decMIN_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
                 case "s":
-                    str = ((int)(System.Math.Abs(System.Math.Round(this.decSEC_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
+                    str = ((int)System.Math.Round(System.Math.Abs(System.Math.Round(this.decSEC_LON, count)) * System.Math.Pow(10, count))).ToString().PadLeft(count, '0');
                     break;
             }
             return str;

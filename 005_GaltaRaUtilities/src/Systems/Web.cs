@@ -63,7 +63,7 @@ namespace GaltaRa.Utilities.Systems
                             // WPF application.
                             while (wc.IsBusy)
                             {
-                                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
+                                PumpDispatcher();
                             }
                         }
                         else
@@ -81,6 +81,14 @@ namespace GaltaRa.Utilities.Systems
                 Console.WriteLine(ex.Message);
                 Console.WriteLine(ex.StackTrace);
             }
+        }
+        /// <summary>
+        /// Runs one background pass of the WPF dispatcher. It stands in a method of its own so that
+        /// WPF is loaded only when the async branch runs, not whenever DownloadFile is compiled.
+        /// </summary>
+        private static void PumpDispatcher()
+        {
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
         }
         /// <summary>
         /// Sends a HEAD request and returns its status. Non-success statuses arrive as a

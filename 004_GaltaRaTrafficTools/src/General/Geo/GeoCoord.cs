@@ -88,9 +88,9 @@ namespace GaltaRa.TrafficTools.General.Geo {
             }
             Match m = Regex.Match(input, pattern);
             if (m.Success) {
-                double minutes = Util.ParseDouble(m.Groups[3].Value);
+                double minutes = GaltaRa.Utilities.General.Misc.ParseDouble(m.Groups[3].Value);
                 // Whole-number minutes are rejected by the pattern, which requires a decimal
-                // point. Minutes of 60 or more are refused; this code is used for longitude too.
+                // point. Minutes of 60 or more are refused.
                 if (minutes < 60) {
                     // S and W give a negative value.
                     int sign = m.Groups[1].Value == "N" || m.Groups[1].Value == "E" ? 1 : -1;
@@ -101,7 +101,7 @@ namespace GaltaRa.TrafficTools.General.Geo {
                     error.Row = row;
                     error.Column = column;
                     error.Type = ErrorType.FORMAT;
-                    error.Code = ErrorCode.LATITUDE_MINUTES_OUT_OF_RANGE;
+                    error.Code = type == CoordType.LATITUDE ? ErrorCode.LATITUDE_MINUTES_OUT_OF_RANGE : ErrorCode.LONGITUDE_MINUTES_OUT_OF_RANGE;
                     error.Message = input;
                     result.Errors.Add(error);
                 }

@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 
-namespace GaltaRa.TrafficTools.General.System {
-    public static class Util {
+namespace GaltaRa.Utilities.General {
+    public static class Misc {
 
         /// <summary>
         /// Captured once from the culture of the thread that first touches this class; later

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Reflection;
 using System.Collections.Generic;
+using GaltaRa.Utilities.Logger;
 
 namespace GaltaRa.Databases.AirlineStatus {
 
@@ -58,10 +59,10 @@ namespace GaltaRa.Databases.AirlineStatus {
             }
 
             // Every loaded entry is logged once each time the database is built.
-            DatabaseLogger.logStackTrace("Defunct-Status");
+            UtilLogger.logStackTrace("Defunct-Status");
             foreach(AirlineStatusDBEntry n in List)
             {
-                DatabaseLogger.logStackTrace("\t" + n.Airline + " - " + n.Status.ToString());
+                UtilLogger.logStackTrace("\t" + n.Airline + " - " + n.Status.ToString());
             }
         }
     }

@@ -404,8 +404,6 @@ namespace GaltaRa.Databases.Airports
         {
             AirportDBEntry entry = new AirportDBEntry();
 
-            AircraftDBEntry aircraft = new AircraftDBEntry();
-
             // Every single character of the separator resource is a split point. Any field value
             // containing one of those characters shifts all later columns when read back.
             string[] segments = input.Split(Resources.DatabaseSeparator.ToCharArray());
@@ -660,7 +658,7 @@ namespace GaltaRa.Databases.Airports
             for(int i = 0; i < input.Length; i++)
             {
                 if (Char.IsNumber(input[i]))
-                    return false;
+                    return true;
             }
             return false;
         }
@@ -704,6 +702,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.ICAO_CODE_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {
@@ -723,6 +722,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.IATA_CODE_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {
@@ -742,6 +742,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.FAA_CODE_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {
@@ -759,6 +760,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.FS9_ID_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {
@@ -776,6 +778,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.FSX_ID_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {
@@ -793,6 +796,7 @@ namespace GaltaRa.Databases.Airports
                 e.Type = DatabaseErrorType.FORMAT;
                 e.Code = DatabaseErrorCode.P3DV5_ID_INVALID;
                 e.Message = input;
+                Errors.Add(e);
             }
             else
             {

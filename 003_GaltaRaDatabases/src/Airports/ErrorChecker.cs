@@ -8,7 +8,7 @@ namespace GaltaRa.Databases.Airports
 {
     /// <summary>
     /// Validates daylight-saving interval text. Every problem is appended to errorLog with the
-    /// given row and column, and the return value tells whether a field check failed.
+    /// given row and column, and the return value tells whether a check failed.
     /// </summary>
     public static class ErrorChecker
     {
@@ -23,7 +23,7 @@ namespace GaltaRa.Databases.Airports
         /// </summary>
         public const string WeekDayPattern = "^(MON|TUE|WED|THU|FRI|SAT|SUN)$";
         public const string MonthPattern = "^(JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)$";
-        public const string CountPattern = "^(FIRST|SECOND|THIRD|FORTH|FIFTH|LAST)$";
+        public const string CountPattern = "^(FIRST|SECOND|THIRD|FOURTH|FIFTH|LAST)$";
         public const string TimeFlagPattern = "^(L|Z)$";
 
         public static bool CheckInterval(string input, int row, int column, List<DatabaseError> errorLog)
@@ -67,7 +67,7 @@ namespace GaltaRa.Databases.Airports
                 return error1 || error2 || error3 || error4 || error5 || error6 || error7 || error8 || error9 || error10;
             }
 
-            return false;
+            return true;
         }
         
         /// <summary>
@@ -155,7 +155,7 @@ namespace GaltaRa.Databases.Airports
                 error.Row = row;
                 error.Column = column;
                 error.Type = DatabaseErrorType.FORMAT;
-                error.Code = DatabaseErrorCode.DST_INTERVAL_COUNT_INVALID;
+                error.Code = DatabaseErrorCode.DST_INTERVAL_MONTH_INVALID;
                 error.Message = input;
                 errorLog.Add(error);
 
@@ -268,7 +268,7 @@ namespace GaltaRa.Databases.Airports
                 error.Row = row;
                 error.Column = column;
                 error.Type = DatabaseErrorType.FORMAT;
-                error.Code = DatabaseErrorCode.HOURS_OUT_OF_RANGE;
+                error.Code = DatabaseErrorCode.TIME_FLAG_INVALID;
                 error.Message = input;
                 errorLog.Add(error);
 

@@ -164,8 +164,7 @@ namespace GaltaRa.Databases.Airports {
                     databaseError.Row = row;
                     databaseError.Column = column;
                     databaseError.Type = DatabaseErrorType.FORMAT;
-                    // This code is reported for longitude input too.
-                    databaseError.Code = DatabaseErrorCode.LATITUDE_MINUTES_OUT_OF_RANGE;
+                    databaseError.Code = type == CoordType.LATITUDE ? DatabaseErrorCode.LATITUDE_MINUTES_OUT_OF_RANGE : DatabaseErrorCode.LONGITUDE_MINUTES_OUT_OF_RANGE;
                     databaseError.Message = input;
                     result.Errors.Add(databaseError);
                 }

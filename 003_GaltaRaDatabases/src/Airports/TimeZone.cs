@@ -14,7 +14,7 @@ namespace GaltaRa.Databases.Airports {
 
         public const string WeekDayPattern = "^(MON|TUE|WED|THU|FRI|SAT|SUN)$";
         public const string MonthPattern = "^(JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)$";
-        public const string CountPattern = "^(FIRST|SECOND|THIRD|FORTH|FIFTH|LAST)$";
+        public const string CountPattern = "^(FIRST|SECOND|THIRD|FOURTH|FIFTH|LAST)$";
         public const string TimeFlagPattern = "^(L|Z)$";
         private int _StandardOffset;
         private int _DaylightOffset;
@@ -355,7 +355,7 @@ namespace GaltaRa.Databases.Airports {
 
         public void ParseMonth(string input, bool parseStart) {
             if (!Regex.IsMatch(input, AirportTimeZone.MonthPattern)) {
-                DatabaseError dbErr = new DatabaseError() { Row = 0, Column = parseStart ? 2 : 7, Type = DatabaseErrorType.FORMAT, Code = DatabaseErrorCode.DST_INTERVAL_COUNT_INVALID, Message = input };
+                DatabaseError dbErr = new DatabaseError() { Row = 0, Column = parseStart ? 2 : 7, Type = DatabaseErrorType.FORMAT, Code = DatabaseErrorCode.DST_INTERVAL_MONTH_INVALID, Message = input };
                 DatabaseErrors.Add(dbErr);
             }
             else {
@@ -432,7 +432,7 @@ namespace GaltaRa.Databases.Airports {
         public void ParseTimeOffsetFlag(string input, bool parseStart) {
             // Only L or Z is accepted.
             if (!Regex.IsMatch(input, AirportTimeZone.TimeFlagPattern)) {
-                DatabaseError dbErr = new DatabaseError() { Row = 0, Column = parseStart ? 5 : 10, Type = DatabaseErrorType.FORMAT, Code = DatabaseErrorCode.HOURS_OUT_OF_RANGE, Message = input };
+                DatabaseError dbErr = new DatabaseError() { Row = 0, Column = parseStart ? 5 : 10, Type = DatabaseErrorType.FORMAT, Code = DatabaseErrorCode.TIME_FLAG_INVALID, Message = input };
                 DatabaseErrors.Add(dbErr);
             }
             else {

@@ -37,8 +37,8 @@ namespace GaltaRa.Connector.AITraffic
         protected bool collectBoats = false;
         protected bool collectHumans = false;
         /// <summary>
-        /// Filled in from by-type replies whose RequestID is not the user-type request. The by-type
-        /// handler then skips this ID.
+        /// Filled in from by-type replies whose RequestID is not the AI by-type request, that is from
+        /// the user-type request. The by-type handler then skips this ID.
         /// </summary>
         public uint userObjectID = 0;
         protected AITrafficCollector()
@@ -131,12 +131,13 @@ namespace GaltaRa.Connector.AITraffic
             SimConnect.RegisterDataDefineStruct<AIObject_BrakeData>(DataIdentifier.AIOBJECT_BRAKE_DATA);
         }
         /// <summary>
-        /// By-type replies do one of two things. The user-type request is routed to the object
-        /// handler. Any other request only records its ObjectID as the user's own object.
+        /// By-type replies do one of two things. Replies to the AI by-type requests are routed to the
+        /// object handler. Any other request, the user-type one, only records its ObjectID as the
+        /// user's own object.
         /// </summary>
         private void Simulator_RecvSimobjectDataBytype(object sender, EventArgs data)
         {
-            if ((data as RECV_SIMOBJECT_DATA_BYTYPE).RequestID == (uint)RequestIdentifier.REQUEST_USER_SIMOBJECT_TYPE_DATA)
+            if ((data as RECV_SIMOBJECT_DATA_BYTYPE).RequestID == (uint)RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE)
                 this.RecieveQueryAIObjectStruct(data as RECV_SIMOBJECT_DATA_BYTYPE);
             else
                 userObjectID = (data as RECV_SIMOBJECT_DATA_BYTYPE).ObjectID;
@@ -231,7 +232,7 @@ namespace GaltaRa.Connector.AITraffic
                             readAISystemDataStruct(ai, data.Data[0]);
                             break;
                         }
-                    case (uint)DataIdentifier.AIOBJECT_POSITION_DATA_AVIATION:
+                    case (uint)DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION:
                         {
                             // An unseen ID is not added here. The base-init request is sent once,
                             // and the object is created when that reply comes in.
@@ -253,7 +254,7 @@ namespace GaltaRa.Connector.AITraffic
                             }
                             break;
                         }
-                    case (uint)DataIdentifier.AIOBJECT_POSITION_DATA_GROUND:
+                    case (uint)DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND:
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                             {
@@ -400,7 +401,7 @@ namespace GaltaRa.Connector.AITraffic
                             readBrakeDataStruct(ai, data.Data[0]);
                             break;
                         }
-                    case (uint)DataIdentifier.AIOBJECT_POSITION_DATA_AVIATION:
+                    case (uint)DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION:
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
@@ -409,7 +410,7 @@ namespace GaltaRa.Connector.AITraffic
                             readPosistionDataAviationStruct(ai, data.Data[0]);
                             break;
                         }
-                    case (uint)DataIdentifier.AIOBJECT_POSITION_DATA_GROUND:
+                    case (uint)DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND:
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;

@@ -12,6 +12,18 @@ namespace GaltaRa.Connector.Interface
         PERIOD_SECOND = 4
     }
 
+    /// <summary>
+    /// Explicit values match the simulator's data type codes.
+    /// </summary>
+    public enum DATATYPE
+    {
+        INT32 = 1,
+        FLOAT32 = 3,
+        FLOAT64 = 4,
+        STRING8 = 5,
+        STRING256 = 9
+    }
+
     public enum SIMOBJECT_TYPE
     {
         USER,

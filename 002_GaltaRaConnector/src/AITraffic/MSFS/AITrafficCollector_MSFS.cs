@@ -70,8 +70,9 @@ namespace GaltaRa.Connector.AITraffic.MSFS
                     }
                 case ((uint)EventIDList.EVENT_AIOBJECT_REMOVED):
                     {
-                        // Requires exactly one matching tracked object. Otherwise Single() throws.
-                        AIObjects.Remove(AIObjects.Where(n => n.ObjectID == (data as RECV_EVENT).Data).Single());
+                        // An object that was never tracked, or is already gone, leaves the list
+                        // unchanged.
+                        AIObjects.Remove(AIObjects.Where(n => n.ObjectID == (data as RECV_EVENT).Data).SingleOrDefault());
                         break;
                     }
                 case ((uint)EventIDList.EVENT_COLLECTION_COLLECT):

@@ -83,9 +83,9 @@ namespace GaltaRa.Connector.AITraffic.P3D
                     }
                 case ((uint)EventIDList.EVENT_AIOBJECT_REMOVED):
                     {
-                        // Single() requires exactly one tracked object with this ID. It throws if
-                        // the object was never added or appears twice.
-                        AIObjects.Remove(AIObjects.Where(n => n.ObjectID == (data as RECV_EVENT).Data).Single());
+                        // An object that was never tracked, or is already gone, leaves the list
+                        // unchanged.
+                        AIObjects.Remove(AIObjects.Where(n => n.ObjectID == (data as RECV_EVENT).Data).SingleOrDefault());
                         break;
                     }
                 // The frequent tick requests movement data by type. Aviation kinds use the

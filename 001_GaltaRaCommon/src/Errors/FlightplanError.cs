@@ -1,4 +1,5 @@
-using GaltaRa.Common.Errors.Enums;
+using GaltaRa.TrafficTools.General.System.Events;
+using ErrorLevel = GaltaRa.TrafficTools.General.System.Events.ErrorSeverity;
 
 namespace GaltaRa.Common.Errors
 {

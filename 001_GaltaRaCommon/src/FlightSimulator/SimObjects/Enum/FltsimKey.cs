@@ -3,17 +3,41 @@ using System.Collections.Generic;
 
 namespace GaltaRa.Common.FlightSimulator.SimObjects.Enum
 {
+    /// <summary>
+    /// The keys of a [fltsim.N] entry, named as in the file in upper case.
+    /// </summary>
+    public enum FltsimKey
+    {
+        ATC_AIRLINE,
+        ATC_ID,
+        DESCRIPTION,
+        ATC_HEAVY,
+        MODEL,
+        PANEL,
+        ATC_PARKING_CODES,
+        ATC_PARKING_TYPE,
+        PROP_ANIM_RATIO,
+        SIM,
+        TEXTURE,
+        TITLE,
+        UI_CREATED_BY,
+        UI_MANUFACTURER,
+        UI_TYPE,
+        UI_TYPEROLE,
+        UI_VARIATION,
+        VISUALDAMAGE,
+        ICAO_AIRLINE
+    }
+
     public static class FltsimKeyConverter
     {
         /// <summary>
-        /// Whatever the input, the result is always TITLE; the lowered string is not kept, and a
-        /// null input throws.
+        /// The key that the text names, in any letter case, such as "atc_airline" for ATC_AIRLINE.
+        /// Text that names no key throws an ArgumentException, and a null input throws.
         /// </summary>
         public static FltsimKey FromString(string s)
         {
-            s.ToLower();
-
-            return FltsimKey.TITLE;
+            return (FltsimKey)System.Enum.Parse(typeof(FltsimKey), s, true);
         }
     }
 

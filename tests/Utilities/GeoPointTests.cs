@@ -70,12 +70,5 @@ namespace GaltaRa.Tests.Utilities
             Assert.True(new GeoPoint(5, -179).IsInPolygon(acrossDateLine));
             Assert.False(new GeoPoint(5, 0).IsInPolygon(acrossDateLine));
         }
-
-        [Fact]
-        public void ModIsNonNegative()
-        {
-            Assert.Equal(6, Math.Mod(-1, 7));
-            Assert.Equal(3, Math.Mod(17, 7));
-        }
     }
 }

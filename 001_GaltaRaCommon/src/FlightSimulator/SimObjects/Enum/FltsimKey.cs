@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace GaltaRa.Common.FlightSimulator.SimObjects.Enum
 {
     /// <summary>
-    /// The keys of a [fltsim.N] entry, named as in the file in upper case.
+    /// The keys of a [fltsim.N] entry.
     /// </summary>
     public enum FltsimKey
     {

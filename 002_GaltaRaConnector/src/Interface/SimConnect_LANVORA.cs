@@ -26,7 +26,7 @@ namespace GaltaRa.Connector.Interface
         {
             this.simConnect = simConnect;
             simConnect.OnRecvEvent += simulator_RecvEvent;
-            simConnect.OnRecvEventObjectAddremove += (sender, data) => RecvEvent?.Invoke(this, new RECV_EVENT { EventID = data.uEventID, Data = data.dwData });
+            simConnect.OnRecvEventObjectAddremove += (sender, data) => simulator_RecvEvent(sender, data);
             simConnect.OnRecvSimobjectData += (sender, data) => RecvSimobjectData?.Invoke(this, copy(data, new RECV_SIMOBJECT_DATA()));
             simConnect.OnRecvSimobjectDataBytype += (sender, data) => RecvSimobjectDataBytype?.Invoke(this, copy(data, new RECV_SIMOBJECT_DATA_BYTYPE()));
             simConnect.SubscribeToSystemEvent(EventIDList.EVENT_AIOBJECT_ADDED, "ObjectAdded");

@@ -17,6 +17,8 @@ namespace GaltaRa.Tests.Databases
             Assert.Equal(-(33 + 52.2 / 60), lat.Value, 9);
             Assert.Equal("S33* 52.20'", lat.ToTToolsString());
             Assert.Equal("E008* 30.00'", GeoCoord.GeoCoordBuilder(8.5, CoordType.LONGITUDE).ToTToolsString());
+            Assert.Equal("E152* 00.00'", GeoCoord.GeoCoordBuilder(151.999995, CoordType.LONGITUDE).ToTToolsString());
+            Assert.Equal("S34* 00.00'", GeoCoord.GeoCoordBuilder(-33.9999999, CoordType.LATITUDE).ToTToolsString());
 
             Assert.Equal(DatabaseErrorCode.LATITUDE_INVALID, GeoCoord.ParseTTools("33.87", 2, 11, null, CoordType.LATITUDE).Errors.Single().Code);
             Assert.Equal(DatabaseErrorCode.LONGITUDE_INVALID, GeoCoord.ParseTTools("N33* 52.20'", 2, 12, null, CoordType.LONGITUDE).Errors.Single().Code);

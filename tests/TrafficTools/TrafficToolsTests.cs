@@ -27,6 +27,14 @@ namespace GaltaRa.Tests.TrafficTools
         }
 
         [Fact]
+        public void MinutesThatRoundToSixtyCarryIntoTheDegrees()
+        {
+            Assert.Equal("E009* 00.00'", GeoCoord.GeoCoordBuilder(8.99999, CoordType.LONGITUDE).ToTToolsString());
+            Assert.Equal("N48* 00.00'", GeoCoord.GeoCoordBuilder(47.999999, CoordType.LATITUDE).ToTToolsString());
+            Assert.Empty(GeoCoord.ParseTTools("E009* 00.00'", 1, 1, null, CoordType.LONGITUDE).Errors);
+        }
+
+        [Fact]
         public void BuilderChecksTheRange()
         {
             Assert.Empty(GeoCoord.GeoCoordBuilder(-90, CoordType.LATITUDE).Errors);

@@ -27,6 +27,13 @@ namespace GaltaRa.Tests.Utilities
             Assert.Equal(-33.5, p.getLAT(), 9);
             Assert.Equal(151.2, p.getLON(), 9);
             Assert.Equal(0, new GeoPoint("north", "east", "0").getLAT());
+
+            GeoPoint lowerCase = new GeoPoint("s 33 52 0", "w 70 47 0", "0");
+            Assert.Equal(-33.866667, lowerCase.getLAT(), 5);
+            Assert.Equal(-70.783333, lowerCase.getLON(), 5);
+            GeoPoint commas = new GeoPoint("N 47,5", "E 8,25", "0");
+            Assert.Equal(47.5, commas.getLAT(), 9);
+            Assert.Equal(8.25, commas.getLON(), 9);
         }
 
         [Fact]
@@ -37,6 +44,24 @@ namespace GaltaRa.Tests.Utilities
             Assert.Equal("47.29", p.getFormattedLatitude("DD.dd"));
             Assert.Equal("W008 34", p.getFormattedLongitude("@DDD MM"));
             Assert.Equal("-8.57", p.getFormattedLongitude("#D.dd"));
+
+            GeoPoint whole = new GeoPoint("N 50 02 00", "W 122 18 0", "0");
+            Assert.Equal("N50 02.00", whole.getFormattedLatitude("@DD MM.mm"));
+            Assert.Equal("N50 02 00", whole.getFormattedLatitude("@DD MM SS"));
+            Assert.Equal("W122 18.00", whole.getFormattedLongitude("@DDD MM.mm"));
+            Assert.Equal("N47 30 36", new GeoPoint("N 47 30 36", "E 0", "0").getFormattedLatitude("@DD MM SS"));
+            Assert.Equal("N50 02.00", new GeoPoint("N 50 01 59.9", "E 0", "0").getFormattedLatitude("@DD MM.mm"));
+            Assert.Equal("48.00", new GeoPoint("N 47.999999", "E 0", "0").getFormattedLatitude("DD.dd"));
+        }
+
+        [Fact]
+        public void QmidWrapsEachValueAtItsOwnRange()
+        {
+            GeoPoint east100 = new GeoPoint(0, 100);
+            GeoPoint west140 = new GeoPoint(0, -140);
+            Assert.NotEqual(west140.getQMID_V(), east100.getQMID_V());
+            Assert.Equal(174762, west140.getQMID_V());
+            Assert.Equal(1004885, new GeoPoint(0, 50).getQMID_V());
         }
 
         [Fact]

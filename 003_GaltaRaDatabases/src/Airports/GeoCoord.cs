@@ -244,13 +244,16 @@ namespace GaltaRa.Databases.Airports {
         /// A String representing the GeoCoord
         /// </returns>
         public string ToTToolsString() {
+            // Minutes that round up to 60.00 are carried into the degrees.
+            double minutes = Math.Round(Minutes + DecimalMinutes, 2, MidpointRounding.AwayFromZero);
+            int degrees = Degrees + (int)(minutes / 60);
             if (Type == CoordType.LATITUDE) {
                 // The decimal comma is replaced so the output uses a point whatever the current
                 // culture. Latitude uses two degree digits and longitude three, so 8.5 longitude
                 // east becomes "E008* 30.00'".
-                return Sign + Degrees.ToString("00") + "* " + (Minutes + DecimalMinutes).ToString("00.00").Replace(",",".") + "'";
+                return Sign + degrees.ToString("00") + "* " + (minutes % 60).ToString("00.00").Replace(",",".") + "'";
             }
-            return Sign + Degrees.ToString("000") + "* " + (Minutes + DecimalMinutes).ToString("00.00").Replace(",", ".") + "'";
+            return Sign + degrees.ToString("000") + "* " + (minutes % 60).ToString("00.00").Replace(",", ".") + "'";
         }
     }
 }

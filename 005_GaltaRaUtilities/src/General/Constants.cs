@@ -18,8 +18,8 @@ namespace GaltaRa.Utilities.General
         public const double METER_2_NM = 0.0005399568034557236;
         public const double METER_2_FEET = 3.280839895013123;
         public const double FEET_2_METER = 0.3048;
-        public const double NM_2_FT = 1852.0;
-        public const double FT_2_NM = 0.0005399568034557236;
+        public const double NM_2_FT = 6076.115485564304;
+        public const double FT_2_NM = 0.00016457883369330455;
         public const double EARTH_MEAN_RADIUS_METERS = 6.371001E+06;
         public const double EARTH_HALF_CIRCUMFERENCE_NMI = 10819.38904;
 

@@ -104,36 +104,36 @@ namespace GaltaRa.Utilities.General
             ELEV = Double.Parse(Elevation.Replace(".", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator));
             if (m1.Groups[2].Success)
             {
-                LAT = Double.Parse(m1.Groups[2].Value, CultureInfo.InvariantCulture);
+                LAT = Double.Parse(m1.Groups[2].Value.Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             if (m1.Groups[3].Success)
             {
-                LAT += (Double.Parse(m1.Groups[3].Value, CultureInfo.InvariantCulture) / 60.0);
+                LAT += (Double.Parse(m1.Groups[3].Value.Replace(',', '.'), CultureInfo.InvariantCulture) / 60.0);
             }
             if (m1.Groups[4].Success)
             {
-                LAT += (Double.Parse(m1.Groups[4].Value, CultureInfo.InvariantCulture) / 3600.0);
+                LAT += (Double.Parse(m1.Groups[4].Value.Replace(',', '.'), CultureInfo.InvariantCulture) / 3600.0);
             }
             if (m1.Groups[1].Success)
             {
-                LAT *= ((m1.Groups[1].Value.Contains("S") || m1.Groups[1].Value.Contains("-")) ? -1 : 1);
+                LAT *= ((m1.Groups[1].Value.ToUpperInvariant().Contains("S") || m1.Groups[1].Value.Contains("-")) ? -1 : 1);
             }
 
             if (m2.Groups[2].Success)
             {
-                LON = Double.Parse(m2.Groups[2].Value, CultureInfo.InvariantCulture);
+                LON = Double.Parse(m2.Groups[2].Value.Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             if (m2.Groups[3].Success)
             {
-                LON += (Double.Parse(m2.Groups[3].Value, CultureInfo.InvariantCulture) / 60.0);
+                LON += (Double.Parse(m2.Groups[3].Value.Replace(',', '.'), CultureInfo.InvariantCulture) / 60.0);
             }
             if (m2.Groups[4].Success)
             {
-                LON += (Double.Parse(m2.Groups[4].Value, CultureInfo.InvariantCulture) / 3600.0);
+                LON += (Double.Parse(m2.Groups[4].Value.Replace(',', '.'), CultureInfo.InvariantCulture) / 3600.0);
             }
             if (m2.Groups[1].Success)
             {
-                LON *= ((m2.Groups[1].Value.Contains("W") || m2.Groups[1].Value.Contains("-")) ? -1 : 1);
+                LON *= ((m2.Groups[1].Value.ToUpperInvariant().Contains("W") || m2.Groups[1].Value.Contains("-")) ? -1 : 1);
             }
 
             setupVals();
@@ -148,34 +148,35 @@ namespace GaltaRa.Utilities.General
 
         /// <summary>
         /// Splits each absolute value into whole degrees, minutes and seconds, then puts the sign
-        /// back on every part. For example 47.51 gives 47°, 30.6′ → 30, 36″ → 36. Floating point
-        /// can make the seconds 35.999…, which truncates to 35.
+        /// back on every part. For example 47.51 gives 47°, 30.6′ → 30, 36″ → 36. The parts are
+        /// taken from the number of seconds rounded to a millionth, so floating point cannot
+        /// leave a minute or second one short.
         /// </summary>
         private void setupVals()
         {
             int dirlat = (LAT < 0 ? -1 : 1);
             int dirlon = (LON < 0 ? -1 : 1);
 
-            double latabs = System.Math.Abs(this.LAT);
-            double lonabs = System.Math.Abs(this.LON);
+            double latsec = System.Math.Round(System.Math.Abs(this.LAT) * 3600, 6);
+            double lonsec = System.Math.Round(System.Math.Abs(this.LON) * 3600, 6);
 
-            this.DEG_LAT = (int)latabs;
-            this.decMIN_LAT = (latabs - DEG_LAT) * 60;
+            this.DEG_LAT = (int)(latsec / 3600);
+            this.decMIN_LAT = latsec % 3600 / 60;
             this.MIN_LAT = (int)decMIN_LAT;
-            this.decSEC_LAT = (decMIN_LAT - MIN_LAT) * 60;
+            this.decSEC_LAT = latsec % 60;
             this.SEC_LAT = (int)decSEC_LAT;
             // After the subtractions below, decDEG, decMIN and decSEC hold only the fraction of a
             // degree, minute and second. For 47.51 these are 0.51, 0.6 and about 0.
-            this.decDEG_LAT = (latabs - DEG_LAT);
+            this.decDEG_LAT = latsec / 3600 - DEG_LAT;
             decMIN_LAT -= MIN_LAT;
             decSEC_LAT -= SEC_LAT;
 
-            this.DEG_LON = (int)lonabs;
-            this.decMIN_LON = (lonabs - DEG_LON) * 60;
+            this.DEG_LON = (int)(lonsec / 3600);
+            this.decMIN_LON = lonsec % 3600 / 60;
             this.MIN_LON = (int)decMIN_LON;
-            this.decSEC_LON = (decMIN_LON - MIN_LON) * 60;
+            this.decSEC_LON = lonsec % 60;
             this.SEC_LON = (int)decSEC_LON;
-            this.decDEG_LON = (lonabs - DEG_LON);
+            this.decDEG_LON = lonsec / 3600 - DEG_LON;
             this.decMIN_LON -= MIN_LON;
             this.decSEC_LON -= SEC_LON;
 
@@ -256,27 +257,28 @@ namespace GaltaRa.Utilities.General
         /// <summary>
         /// DWORD_LAT is scaled from longitude and DWORD_LON from latitude. At 0,0 they are
         /// 402653160 and 268435440, which at level 9 give U = 524287 and V = 786431. A value past
-        /// its bound or below zero is shifted by the bound once.
+        /// its own bound (805306368 for DWORD_LAT, 536870912 for DWORD_LON) or below zero is
+        /// shifted by that bound once.
         /// </summary>
         private void calcQMID()
         {
             this.DWORD_LAT = (int)(0.5 + (180 + this.LON) * 2236962.0);
             this.DWORD_LON = (int)(0.5 + (90 - this.LAT) * 2982616.0);
-                if (this.DWORD_LON > 805306368)
+                if (this.DWORD_LON > 536870912)
                 {
-                    this.DWORD_LON -= 805306368;
+                    this.DWORD_LON -= 536870912;
                 }
                 else if (this.DWORD_LON < 0)
                 {
-                    this.DWORD_LON += 805306368;
+                    this.DWORD_LON += 536870912;
                 }
-                if (this.DWORD_LAT > 536870912)
+                if (this.DWORD_LAT > 805306368)
                 {
-                    this.DWORD_LAT -= 536870912;
+                    this.DWORD_LAT -= 805306368;
                 }
                 else if (this.DWORD_LAT < 0)
                 {
-                    this.DWORD_LAT += 536870912;
+                    this.DWORD_LAT += 805306368;
                 }
             this.QMID_U = DWORD_LON >> QMID_Level;
             this.QMID_V = DWORD_LAT >> QMID_Level;
@@ -323,6 +325,9 @@ namespace GaltaRa.Utilities.General
         public string getFormattedLatitude(string input)
         {
             Dictionary<string, int> counts = countEach(input);
+            // The parts come from the value rounded to the format's finest fraction, so a
+            // fraction that rounds up to a whole carries into the minutes or degrees.
+            GeoPoint rounded = new GeoPoint(roundToFormat(LAT, counts), LON);
             string[] charToCheck = { "D", "M", "S", "d", "m", "s" };
             string desc = (string)input.Clone();
             for (int i = 0; i < charToCheck.Length; i++)
@@ -330,7 +335,7 @@ namespace GaltaRa.Utilities.General
                 if (counts.ContainsKey(charToCheck[i]))
                 {
                     int times = counts[charToCheck[i]];
-                    desc = desc.Replace(rept(charToCheck[i], times), getLatParam(charToCheck[i], times));
+                    desc = desc.Replace(rept(charToCheck[i], times), rounded.getLatParam(charToCheck[i], times));
                 }
             }
             bool neg = LAT >= 0;
@@ -342,6 +347,7 @@ namespace GaltaRa.Utilities.General
         public string getFormattedLongitude(string input)
         {
             Dictionary<string, int> counts = countEach(input);
+            GeoPoint rounded = new GeoPoint(LAT, roundToFormat(LON, counts));
             string[] charToCheck = { "D", "M", "S", "d", "m", "s" };
             string desc = (string)input.Clone();
             for (int i = 0; i < charToCheck.Length; i++)
@@ -349,13 +355,25 @@ namespace GaltaRa.Utilities.General
                 if (counts.ContainsKey(charToCheck[i]))
                 {
                     int times = counts[charToCheck[i]];
-                    desc = desc.Replace(rept(charToCheck[i], times), getLonParam(charToCheck[i], times));
+                    desc = desc.Replace(rept(charToCheck[i], times), rounded.getLonParam(charToCheck[i], times));
                 }
             }
 
             bool neg = LON >= 0;
             desc = desc.Replace("@", neg ? "E" : "W").Replace("#", (neg ? "" : "-")).Replace("+", (neg ? "+" : "-"));
             return desc;
+        }
+
+        /// <summary>
+        /// Rounds to the format's finest fraction field ("s", "m" or "d", to as many places as it
+        /// has letters). A format of whole fields only leaves the value as it is.
+        /// </summary>
+        private static double roundToFormat(double value, Dictionary<string, int> counts)
+        {
+            double perDegree = counts.ContainsKey("s") ? 3600 * System.Math.Pow(10, counts["s"])
+                : counts.ContainsKey("m") ? 60 * System.Math.Pow(10, counts["m"])
+                : counts.ContainsKey("d") ? System.Math.Pow(10, counts["d"]) : 0;
+            return perDegree == 0 ? value : System.Math.Round(value * perDegree) / perDegree;
         }
 
         /// <summary>

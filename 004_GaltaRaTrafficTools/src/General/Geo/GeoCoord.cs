@@ -162,13 +162,15 @@ namespace GaltaRa.TrafficTools.General.Geo {
         }
 
         public string ToTToolsString() {
+            // Minutes that round up to 60.00 are carried into the degrees.
+            double minutes = Math.Round(Minutes + DecimalMinutes, 2, MidpointRounding.AwayFromZero);
+            int degrees = Degrees + (int)(minutes / 60);
             if (Type == CoordType.LATITUDE) {
                 // The comma is swapped back to a point so the output matches what ParseTTools
-                // reads under a comma-decimal culture. Minutes that round up to 60.00 are printed
-                // as-is, not carried into degrees.
-                return Sign.ToString() + Degrees.ToString("00") + "* " + (Minutes + DecimalMinutes).ToString("00.00").Replace(",", ".") + "'";
+                // reads under a comma-decimal culture.
+                return Sign.ToString() + degrees.ToString("00") + "* " + (minutes % 60).ToString("00.00").Replace(",", ".") + "'";
             } else {
-                return Sign.ToString() + Degrees.ToString("000") + "* " + (Minutes + DecimalMinutes).ToString("00.00").Replace(",", ".") + "'";
+                return Sign.ToString() + degrees.ToString("000") + "* " + (minutes % 60).ToString("00.00").Replace(",", ".") + "'";
             }
         }
     }

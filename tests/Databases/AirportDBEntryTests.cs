@@ -68,6 +68,10 @@ namespace GaltaRa.Tests.Databases
             Assert.Equal("KFRA", entry.FAA);
             Assert.Equal(0, entry.Latitude);
 
+            AirportDBEntry badOffsets = AirportDBEntry.Parse(Frankfurt.Replace("|1.00|2.00|", "|1..00|-|"), 3);
+            Assert.Equal(new[] { DatabaseErrorCode.FAA_CODE_INVALID, DatabaseErrorCode.TIMEZONE_INVALID, DatabaseErrorCode.TIMEZONE_INVALID }, badOffsets.Errors.Select(e => e.Code).ToArray());
+            Assert.Equal(-19800, AirportDBEntry.Parse(Frankfurt.Replace("|1.00|", "|-5.5|"), 3).ZuluOffset);
+
             Assert.Equal(DatabaseErrorCode.TOO_FEW_COLUMNS, Assert.Single(AirportDBEntry.Parse("EDDF|EDDF|FRA", 2).Errors).Code);
             Assert.Equal(DatabaseErrorCode.TOO_MANY_COLUMNS, Assert.Single(AirportDBEntry.Parse(Frankfurt + "|x", 2).Errors).Code);
         }

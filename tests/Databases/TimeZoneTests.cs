@@ -9,19 +9,10 @@ namespace GaltaRa.Tests.Databases
 {
     public class TimeZoneTests
     {
-        private static AirportTimeZone CentralEurope()
-        {
-            AirportTimeZone zone = new AirportTimeZone() { StandardOffset = 3600, DaylightOffset = 7200 };
-            zone.ParseInterval("LAST_SUN,MAR,,2:00,L,LAST_SUN,OCT,,3:00,L");
-            zone.CalculateIntervals(new DateTime(2024, 6, 1));
-            return zone;
-        }
-
         [Fact]
         public void DaylightSavingStartsAndEndsOnTheRuleDates()
         {
-            AirportTimeZone zone = CentralEurope();
-            Assert.Empty(zone.DatabaseErrors);
+            AirportTimeZone zone = Zone(3600, 7200, "LAST_SUN,MAR,,2:00,L,LAST_SUN,OCT,,3:00,L");
             Assert.True(zone.UsesDST);
             Assert.False(zone.IsDaylightSavingActive(new DateTime(2024, 3, 31, 0, 59, 0)));
             Assert.True(zone.IsDaylightSavingActive(new DateTime(2024, 3, 31, 1, 0, 0)));
@@ -30,6 +21,46 @@ namespace GaltaRa.Tests.Databases
             Assert.Equal(3600, zone.GetOffset(new DateTime(2025, 1, 15)));
             Assert.Equal(ZoneType.Daylight, zone.GetActiveZoneIntervals(new DateTime(2023, 7, 1)).Single().Type);
             Assert.Equal(3600, zone.GetOffset(new DateTime(2030, 7, 1)));
+        }
+
+        private static AirportTimeZone Zone(int standard, int daylight, string rule)
+        {
+            AirportTimeZone zone = new AirportTimeZone() { StandardOffset = standard, DaylightOffset = daylight };
+            zone.ParseInterval(rule);
+            Assert.Empty(zone.DatabaseErrors);
+            zone.CalculateIntervals(new DateTime(2024, 6, 1));
+            return zone;
+        }
+
+        private static void AssertDaylightBetween(AirportTimeZone zone, DateTime start, DateTime end)
+        {
+            Assert.Equal(zone.StandardOffset, zone.GetOffset(start.AddSeconds(-1)));
+            Assert.Equal(zone.DaylightOffset, zone.GetOffset(start));
+            Assert.Equal(zone.DaylightOffset, zone.GetOffset(end.AddSeconds(-1)));
+            Assert.Equal(zone.StandardOffset, zone.GetOffset(end));
+        }
+
+        [Fact]
+        public void ARuleThatCrossesTheNewYearEndsInTheFollowingYear()
+        {
+            AirportTimeZone sydney = Zone(36000, 39600, "FIRST_SUN,OCT,,2:00,L,FIRST_SUN,APR,,3:00,L");
+            AssertDaylightBetween(sydney, new DateTime(2023, 9, 30, 16, 0, 0), new DateTime(2024, 4, 6, 16, 0, 0));
+            AssertDaylightBetween(sydney, new DateTime(2024, 10, 5, 16, 0, 0), new DateTime(2025, 4, 5, 16, 0, 0));
+        }
+
+        [Fact]
+        public void AZuluTimeChangesAtThatUtcInstant()
+        {
+            AirportTimeZone zulu = Zone(3600, 7200, "LAST_SUN,MAR,,1:00,Z,LAST_SUN,OCT,,1:00,Z");
+            AssertDaylightBetween(zulu, new DateTime(2024, 3, 31, 1, 0, 0), new DateTime(2024, 10, 27, 1, 0, 0));
+        }
+
+        [Fact]
+        public void DayNumbersApplyEveryYearAndEachEndTakesItsOwnKind()
+        {
+            AssertDaylightBetween(Zone(12600, 16200, "22,MAR,,0:00,L,22,SEP,,0:00,L"), new DateTime(2024, 3, 21, 20, 30, 0), new DateTime(2024, 9, 21, 19, 30, 0));
+            AssertDaylightBetween(Zone(3600, 7200, "1,APR,,2:00,L,LAST_SUN,OCT,,3:00,L"), new DateTime(2024, 4, 1, 1, 0, 0), new DateTime(2024, 10, 27, 1, 0, 0));
+            AssertDaylightBetween(Zone(3600, 7200, "LAST_SUN,MAR,,2:00,L,30,SEP,,3:00,L"), new DateTime(2024, 3, 31, 1, 0, 0), new DateTime(2024, 9, 30, 1, 0, 0));
         }
 
         [Fact]

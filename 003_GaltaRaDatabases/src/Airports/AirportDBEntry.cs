@@ -928,9 +928,9 @@ namespace GaltaRa.Databases.Airports
             e.Column = column;
             e.Type = DatabaseErrorType.FORMAT;
             e.Message = input;
-            // The pattern only restricts which characters appear; it does not check their order.
-            // The value is then handed to Misc.ParseDouble.
-            if (Regex.IsMatch(input, @"^[\-\.\d]+$"))
+            // The pattern accepts only a number, such as "-5.5", "1" or "14". The value is then
+            // handed to Misc.ParseDouble.
+            if (Regex.IsMatch(input, @"^-?\d+(\.\d+)?$"))
             {
                 double d = Misc.ParseDouble(input);
                 if (d < -12 || 14 < d)
@@ -960,7 +960,7 @@ namespace GaltaRa.Databases.Airports
             e.Column = column;
             e.Type = DatabaseErrorType.FORMAT;
             e.Message = input;
-            if (Regex.IsMatch(input, @"^[\-\.\d]+$"))
+            if (Regex.IsMatch(input, @"^-?\d+(\.\d+)?$"))
             {
                 double d = Misc.ParseDouble(input);
                 if (d < -12 || 14 < d)

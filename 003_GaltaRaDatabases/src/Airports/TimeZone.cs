@@ -95,6 +95,8 @@ namespace GaltaRa.Databases.Airports {
                     // becomes 01:00.
                     DateTime startDT = GetIntervalInstant(rule, i, true).AddSeconds(StandardOffset * -1);
                     DateTime endDT = GetIntervalInstant(rule, i, false).AddSeconds(DaylightOffset * -1);
+                    // A rule that crosses the new year ends in the following year.
+                    if (endDT < startDT) endDT = GetIntervalInstant(rule, i + 1, false).AddSeconds(DaylightOffset * -1);
                     ZoneInterval interval = new ZoneInterval() { Type = ZoneType.Daylight, StartDate = startDT, EndDate = endDT };
                     _ZoneIntervals.Add(interval);
                 }
@@ -129,10 +131,9 @@ namespace GaltaRa.Databases.Airports {
             TimeOffsetFlag intervalOffset = startDate ? rule.StartTimeOffsetFlag : rule.EndTimeOffsetFlag;
             int offset = startDate ? rule.StartTime : rule.EndTime;
 
-            // Only EndCount is checked, so a rule whose start is a weekday count but whose end is
-            // a day number takes the fixed-date branch for both ends.
-            if (rule.EndCount != Count.DAY_NUMBER) {
-                Count count = startDate ? rule.StartCount : rule.EndCount;
+            // Each end takes the branch of its own count.
+            Count count = startDate ? rule.StartCount : rule.EndCount;
+            if (count != Count.DAY_NUMBER) {
                 Day day = startDate ? rule.StartWeekDay : rule.EndWeekDay;
                 int month = (int)(startDate ? rule.StartMonth : rule.EndMonth);
                 // The time of day is added before the weekday search, and the day steps do not
@@ -157,19 +158,19 @@ namespace GaltaRa.Databases.Airports {
                 else timeZoneChange = timeZoneChange.AddDays((int)count * 7);
             }
             else {
+                // A day number with no year applies in every year.
                 if (startDate) {
-                    timeZoneChange = new DateTime(rule.StartYear, (int)rule.StartMonth, rule.StartDay).AddSeconds(offset);
+                    timeZoneChange = new DateTime(rule.StartYear == 0 ? year : rule.StartYear, (int)rule.StartMonth, rule.StartDay).AddSeconds(offset);
                 }
                 else {
-                    timeZoneChange = new DateTime(rule.EndYear, (int)rule.EndMonth, rule.EndDay).AddSeconds(offset);
+                    timeZoneChange = new DateTime(rule.EndYear == 0 ? year : rule.EndYear, (int)rule.EndMonth, rule.EndDay).AddSeconds(offset);
                 }
             }
 
-            // The results of AddSeconds are discarded here, since DateTime is immutable, so a Z
-            // flag leaves the instant unchanged.
+            // A Z time is already UTC, so the offset that CalculateIntervals takes off (standard
+            // for a start, daylight for an end) is put on here.
             if (intervalOffset == TimeOffsetFlag.Z) {
-                timeZoneChange.AddSeconds(DaylightOffset * -1);
-                timeZoneChange.AddSeconds(StandardOffset * -1);
+                timeZoneChange = timeZoneChange.AddSeconds(startDate ? StandardOffset : DaylightOffset);
             }
 
             return timeZoneChange;

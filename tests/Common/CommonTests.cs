@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using GaltaRa.Common.FlightSimualator.SceneryBGL;
 using GaltaRa.Common.FlightSimulator.SceneryBGL;
 using GaltaRa.Common.FlightSimulator.SimObjects.Enum;
@@ -48,6 +49,27 @@ namespace GaltaRa.Tests.Common
             Assert.Equal("25005KT", cavok.SurfaceWinds);
             Assert.Null(cavok.MIN_MAX_WIND_DIR);
             Assert.Empty(cavok.Visibility);
+        }
+
+        [Fact]
+        public void ModerateWeatherIsAConditionAndNotARunwayVisualRange()
+        {
+            METAR_Simulator rain = new METAR_Simulator("EGLL&A25 METAR 051350Z 24015KT&D900LG 9999&B-25&D3000 RA BKN012&ST001FNMN000N 12/10 Q1005");
+            Assert.Empty(rain.RVR);
+            Assert.Equal(new[] { "RA" }, rain.Conditions);
+            Assert.Equal("BKN012&ST001FNMN000N", rain.PartialObstruction);
+
+            METAR_Simulator mist = new METAR_Simulator("LOWI&A579 METAR 051350Z 24015KT&D900LG 9999&B-25&D3000 -RA BR FEW040&CU001FNMN000N 12/10 Q1005");
+            Assert.Equal(new[] { "-RA", "BR" }, mist.Conditions);
+            Assert.Equal("FEW040&CU001FNMN000N", mist.PartialObstruction);
+        }
+
+        [Fact]
+        public void AReportEndingInACloudLayerReturns()
+        {
+            Task<METAR_Simulator> decoding = Task.Run(() => new METAR_Simulator("LOWI&A579 METAR 051350Z 24015KT&D900LG 9999&B-25&D3000 FEW040&CU001FNMN000N"));
+            Assert.True(decoding.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal("FEW040&CU001FNMN000N", decoding.Result.PartialObstruction);
         }
     }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 
 namespace GaltaRa.Common.FlightSimulator.Weather
 {
@@ -20,8 +21,9 @@ namespace GaltaRa.Common.FlightSimulator.Weather
         void decode()
         {
             // Tokens are removed with Replace, which removes every matching occurrence, so a
-            // repeated token later in the report is removed as well.
-            string remains = Report;
+            // repeated token later in the report is removed as well. A blank is put after the
+            // report, so its last token is removed like the others.
+            string remains = Report + " ";
             string part = remains.Split(' ').First();
             decodeAirport(part);
             remains = remains.Replace(part + " ", "");
@@ -85,15 +87,16 @@ namespace GaltaRa.Common.FlightSimulator.Weather
                 Visibility.Add(part);
                 remains = remains.Replace(part + " ", "");
             }
-            // Any token starting with R is read as runway visual range, until a token without the
-            // R prefix appears.
-            while (remains.StartsWith("R"))
+            // A token of R and a runway number, such as "R26/P1500", is a runway visual range.
+            while (Regex.IsMatch(remains, @"^R\d"))
             {
                 part = remains.Split(' ').First();
                 RVR.Add(part);
                 remains = remains.Replace(part + " ", "");
             }
-            while (remains.StartsWith("-") || remains.StartsWith("+") || remains.StartsWith("VC"))
+            // Weather is an intensity or proximity sign, or descriptor and phenomenon codes with
+            // none, such as "RA", "BR" or "SHRA".
+            while (remains.StartsWith("-") || remains.StartsWith("+") || remains.StartsWith("VC") || Regex.IsMatch(remains, @"^(MI|PR|BC|DR|BL|SH|TS|FZ|DZ|RA|SN|SG|IC|PL|GR|GS|UP|BR|FG|FU|VA|DU|SA|HZ|PY|PO|SQ|FC|SS|DS)+ "))
             {
                 part = remains.Split(' ').First();
                 Conditions.Add(part);

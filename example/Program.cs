@@ -31,7 +31,9 @@ namespace GaltaRa.Example
             SimConnect simulator = new SimConnect("GaltaRa example", IntPtr.Zero, 0, null, 0);
             simulator.PlaceUserAircraft(Airplane("User Cessna 172", from.getLAT(), from.getLON(), 0, "", ""));
             simulator.PlaceObject("Airplane", Airplane("Airbus A320 Lufthansa", from.getLAT() + 0.01, from.getLON(), 0, "Lufthansa", "400"));
-            simulator.PlaceObject("Airplane", Airplane("Boeing 737 Condor", to.getLAT(), to.getLON(), 3.1, "Condor", "1234"));
+            // 100 nm out, within the collectors' request radius of 200 km.
+            GeoPoint enRoute = from.IntermediatePoint(to, 100);
+            simulator.PlaceObject("Airplane", Airplane("Boeing 737 Condor", enRoute.getLAT(), enRoute.getLON(), 3.1, "Condor", "1234"));
             simulator.PlaceObject("GroundVehicle", new Dictionary<string, object> { { "TITLE", "Pushback tug" }, { "PLANE LATITUDE", from.getLAT() + 0.002 }, { "PLANE LONGITUDE", from.getLON() }, { "AIRSPEED TRUE", 5 } });
             SimConnect_LANVORA connection = new SimConnect_LANVORA(simulator);
             AITrafficCollector_MSFS collector = new AITrafficCollector_MSFS(connection, true, true, true, true, true);

@@ -2,9 +2,12 @@
 // world of simulated objects. Its extra members (PlaceUserAircraft, PlaceObject, SetVariable,
 // RemoveObject, AdvanceTime) let a caller place, change and remove objects, each with a category
 // and its simulation variables by name, given in the units that the data definitions ask for, and
-// let time pass. Everything it sends is queued and delivered by ReceiveMessage.
-// Not modelled: units conversion, the radius of by-type requests, repeated periods (any period but
-// NEVER is answered once) and system events other than "1sec", "ObjectAdded" and "ObjectRemoved".
+// let time pass. Everything it sends is queued and delivered by ReceiveMessage. A by-type request
+// honours its radius as the SDK documents it: 0 gives the user's aircraft only; otherwise the
+// objects of the type within that many metres (great-circle, from PLANE LATITUDE / PLANE
+// LONGITUDE in degrees) of the user's aircraft; the USER type ignores it.
+// Not modelled: units conversion, repeated periods (any period but NEVER is answered once) and
+// system events other than "1sec", "ObjectAdded" and "ObjectRemoved".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,11 +93,15 @@ namespace Microsoft.FlightSimulator.SimConnect
         }
 
         /// <summary>
-        /// Answers with one message for each object of the type, the user's aircraft included.
+        /// Answers with one message for each object of the type within the radius of the user's
+        /// aircraft, that aircraft included; with no user's aircraft, none is within it.
         /// </summary>
         public void RequestDataOnSimObjectType(Enum RequestID, Enum DefineID, uint dwRadiusMeters, SIMCONNECT_SIMOBJECT_TYPE type)
         {
-            List<SimObject> matches = objects.Values.Where(o => type == SIMCONNECT_SIMOBJECT_TYPE.ALL || (type == SIMCONNECT_SIMOBJECT_TYPE.USER ? o.ID == UserAircraftID : o.Type == type)).ToList();
+            SimObject user;
+            objects.TryGetValue(UserAircraftID, out user);
+            List<SimObject> matches = objects.Values.Where(o => type == SIMCONNECT_SIMOBJECT_TYPE.USER || dwRadiusMeters == 0 ? o.ID == UserAircraftID
+                : (type == SIMCONNECT_SIMOBJECT_TYPE.ALL || o.Type == type) && user != null && metresBetween(user, o) <= dwRadiusMeters).ToList();
             for (int i = 0; i < matches.Count; i++)
             {
                 SIMCONNECT_RECV_SIMOBJECT_DATA_BYTYPE data = reply(new SIMCONNECT_RECV_SIMOBJECT_DATA_BYTYPE(), RequestID, DefineID, matches[i], (uint)i + 1, (uint)matches.Count);
@@ -208,6 +215,24 @@ namespace Microsoft.FlightSimulator.SimConnect
             data.dwDefineCount = 1;
             data.dwData = new object[] { filled };
             return data;
+        }
+
+        /// <summary>
+        /// Haversine distance on a sphere of the earth's mean radius.
+        /// </summary>
+        private static double metresBetween(SimObject a, SimObject b)
+        {
+            double lat1 = radians(a, "PLANE LATITUDE"), lat2 = radians(b, "PLANE LATITUDE");
+            double dLon = radians(b, "PLANE LONGITUDE") - radians(a, "PLANE LONGITUDE");
+            double h = Math.Pow(Math.Sin((lat2 - lat1) / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin(dLon / 2), 2);
+            return 2 * 6371000 * Math.Asin(Math.Sqrt(h));
+        }
+
+        private static double radians(SimObject simObject, string name)
+        {
+            object value;
+            simObject.Variables.TryGetValue(name, out value);
+            return Convert.ToDouble(value ?? 0) * Math.PI / 180;
         }
 
         private static object convert(object value, SIMCONNECT_DATATYPE type)

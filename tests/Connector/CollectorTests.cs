@@ -73,6 +73,7 @@ namespace GaltaRa.Tests.Connector
             uint tug = sim.PlaceObject("GroundVehicle", Vehicle("Pushback tug", 50.05, 8.55));
             uint boat = sim.PlaceObject("Boat", Vehicle("Ferry", 50.1, 8.6));
             uint person = sim.PlaceObject("Human", Vehicle("Marshaller", 50.06, 8.54));
+            uint beyondRadius = sim.PlaceObject("Airplane", Airplane("Airbus A320 Berlin", 52.36, 13.5, "Eurowings", "8"));
             connection = new SimConnect_LANVORA(sim);
             AITrafficCollector_MSFS collector = new AITrafficCollector_MSFS(connection, true, true, true, false, true);
             uint arriving = sim.PlaceObject("Airplane", Airplane("Boeing 737 Condor", 50.2, 8.7, "Condor", "1234"));
@@ -82,6 +83,7 @@ namespace GaltaRa.Tests.Connector
             Assert.Equal(1u, collector.userObjectID);
             Assert.Null(Tracked(collector, 1));
             Assert.Null(Tracked(collector, boat));
+            Assert.Null(Tracked(collector, beyondRadius));
             Assert.IsType<AISimObject_Helicopter>(Tracked(collector, helicopter));
             Assert.IsType<AISimObject_Airplane>(Tracked(collector, arriving));
             AISimObject_GroundVehicle vehicle = Assert.IsType<AISimObject_GroundVehicle>(Tracked(collector, tug));
@@ -117,6 +119,32 @@ namespace GaltaRa.Tests.Connector
             Assert.Equal(AI_TRAFFIC_STATE.TAKEOFF_2, ai.AI_TRAFFIC_STATE);
             Assert.Null(Tracked(collector, tug));
             Assert.Equal(4, collector.AIObjects.Count);
+        }
+
+        [Fact]
+        public void PeopleGetNoFlightDataAndOnlyZeroZeroIsDropped()
+        {
+            sim.PlaceUserAircraft(Airplane("User Cessna", 51.47, 0.0, "", ""));
+            uint boat = sim.PlaceObject("Boat", Vehicle("Thames clipper", 51.4826, 0.0));
+            connection = new SimConnect_LANVORA(sim);
+            AITrafficCollector_MSFS collector = new AITrafficCollector_MSFS(connection, true, false, false, true, true);
+            System.IO.TextWriter console = Console.Out;
+            System.IO.StringWriter printed = new System.IO.StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                uint person = sim.PlaceObject("Human", Vehicle("Marshaller", 51.47, 0.001));
+                Pass(1);
+                sim.SetVariable(boat, "PLANE LATITUDE", 51.49);
+                Pass(1);
+                Assert.IsType<AISimObject_Human>(Tracked(collector, person));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal("", printed.ToString());
+            Assert.Equal(51.49, Tracked(collector, boat).CurrentLocation.getLAT(), 6);
         }
 
         [Fact]
@@ -172,6 +200,7 @@ namespace GaltaRa.Tests.Connector
         [Fact]
         public void SingleObjectRequestsRefreshThatObject()
         {
+            sim.PlaceUserAircraft(Airplane("User Cessna", 50.0, 8.5, "", ""));
             uint airplane = sim.PlaceObject("Airplane", Airplane("Airbus A320 Lufthansa", 50.03, 8.57, "Lufthansa", "400"));
             connection = new SimConnect_LANVORA(sim);
             AITrafficCollector_P3D collector = new AITrafficCollector_P3D(connection, true, false, false, false);

@@ -41,6 +41,11 @@ namespace GaltaRa.Connector.AITraffic
         /// the user-type request. The by-type handler then skips this ID.
         /// </summary>
         public uint userObjectID = 0;
+        /// <summary>
+        /// The radius of every request by type, the SDK's documented maximum. With a radius of 0
+        /// the simulator returns only the user's aircraft.
+        /// </summary>
+        protected const uint requestRadiusMeters = 200000;
         protected AITrafficCollector()
         {
         }
@@ -203,7 +208,7 @@ namespace GaltaRa.Connector.AITraffic
                     case (uint)DataIdentifier.AIOBJECT_FLIGHT_DATA:
                         {
                             // Flight and AI-system data only apply to aviation objects. Ground
-                            // vehicles and boats are filtered out before the cast.
+                            // vehicles, boats and people are filtered out before the cast.
                             if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Count() == 0)
                                 return;
                             else
@@ -211,6 +216,8 @@ namespace GaltaRa.Connector.AITraffic
                                 if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
                                     return;
                                 if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
+                                    return;
+                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
                                     return;
                             }
                             var ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == objectID)).Single());
@@ -226,6 +233,8 @@ namespace GaltaRa.Connector.AITraffic
                                 if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
                                     return;
                                 if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
+                                    return;
+                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
                                     return;
                             }
                             var ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == objectID)).Single());
@@ -372,6 +381,8 @@ namespace GaltaRa.Connector.AITraffic
                                     return;
                                 if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
                                     return;
+                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
+                                    return;
                             }
                             var ai = (AISimObject_Aviation)AIObjects.Where(n => (n.ObjectID == objectID)).Single();
                             readFlightDataStruct(ai, data.Data[0]);
@@ -386,6 +397,8 @@ namespace GaltaRa.Connector.AITraffic
                                 if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
                                     return;
                                 if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
+                                    return;
+                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
                                     return;
                             }
                             var ai = (AISimObject_Aviation)AIObjects.Where(n => (n.ObjectID == objectID)).Single();
@@ -550,9 +563,8 @@ namespace GaltaRa.Connector.AITraffic
                 ai.PLANE_ALTITUDE= res.Value.PLANE_ALTITUDE;
             }
             GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString(CultureInfo.InvariantCulture));
-            // A reading with latitude or longitude exactly 0 keeps the previous location, so an
-            // object on the equator or prime meridian does not move.
-            if (prevLoc.getLAT() != 0 && prevLoc.getLON() != 0)
+            // Only a reading at exactly 0 / 0 keeps the previous location.
+            if (prevLoc.getLAT() != 0 || prevLoc.getLON() != 0)
                 ai.CurrentLocation = prevLoc;
 
             // 57.29577951308232 is 180/π, the factor from radians to degrees. For example, 1.5708
@@ -655,9 +667,9 @@ namespace GaltaRa.Connector.AITraffic
                 ai.AIRSPEED_TRUE = res.Value.AIRSPEED_TRUE;
             }
             GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE, res.Value.PLANE_LONGITUDE);
-            // The same rule as for aviation: a coordinate of exactly 0 leaves CurrentLocation
+            // The same rule as for aviation: a reading at exactly 0 / 0 leaves CurrentLocation
             // unchanged.
-            if (prevLoc.getLAT() != 0 && prevLoc.getLON() != 0)
+            if (prevLoc.getLAT() != 0 || prevLoc.getLON() != 0)
                 ai.CurrentLocation = prevLoc;
 
             // Radians to degrees, the same as the aviation reader.

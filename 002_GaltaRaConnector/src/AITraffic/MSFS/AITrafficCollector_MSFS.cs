@@ -78,10 +78,10 @@ namespace GaltaRa.Connector.AITraffic.MSFS
                 case ((uint)EventIDList.EVENT_COLLECTION_COLLECT):
                     {
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         if (collectHelicopters)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, 0, SIMOBJECT_TYPE.HELICOPTER);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, requestRadiusMeters, SIMOBJECT_TYPE.HELICOPTER);
 
                         // People are not requested by type. Each known person is asked for by its
                         // own ID, so only people already in the list are updated.
@@ -94,10 +94,10 @@ namespace GaltaRa.Connector.AITraffic.MSFS
                         }
 
                         if (collectGroundVehicles)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, 0, SIMOBJECT_TYPE.GROUND);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, requestRadiusMeters, SIMOBJECT_TYPE.GROUND);
                         
                         if (collectBoats)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, 0, SIMOBJECT_TYPE.BOAT);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, requestRadiusMeters, SIMOBJECT_TYPE.BOAT);
 
                         // Trick to create a initial USERID, that can be used for requests later on
                         if (userObjectID == 0)
@@ -112,20 +112,20 @@ namespace GaltaRa.Connector.AITraffic.MSFS
                         removeUnusedAiObjects();
 
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLAP_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLAP_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         // Flight data is refreshed for airplanes here, whereas P3D requests it
                         // only on add.
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLIGHT_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLIGHT_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_AISYSTEM_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_AISYSTEM_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         // Base data is requested for every object type so that new people are
                         // discovered. The per-ID request above only covers people already known.
                         if (collectHumans)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_BASEINIT_DATA, 0, SIMOBJECT_TYPE.ALL);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_BASEINIT_DATA, requestRadiusMeters, SIMOBJECT_TYPE.ALL);
 
                         break;
                     }

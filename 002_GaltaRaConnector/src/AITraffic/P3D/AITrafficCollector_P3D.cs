@@ -93,19 +93,19 @@ namespace GaltaRa.Connector.AITraffic.P3D
                 case ((uint)EventIDList.EVENT_COLLECTION_COLLECT):
                     {
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         if (collectHelicopters)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, 0, SIMOBJECT_TYPE.HELICOPTER);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_AVIATION, requestRadiusMeters, SIMOBJECT_TYPE.HELICOPTER);
 
                         if (collectGroundVehicles)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, 0, SIMOBJECT_TYPE.GROUND);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, requestRadiusMeters, SIMOBJECT_TYPE.GROUND);
 
                         if (collectBoats)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, 0, SIMOBJECT_TYPE.BOAT);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, requestRadiusMeters, SIMOBJECT_TYPE.BOAT);
                        
                         if (collectHumans)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, 0, SIMOBJECT_TYPE.AVATAR);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_MOVEMENT_DATA_GROUND, requestRadiusMeters, SIMOBJECT_TYPE.AVATAR);
 
                         // Trick to create a initial USERID, that can be used for requests later on
                         if (userObjectID == 0)
@@ -122,18 +122,18 @@ namespace GaltaRa.Connector.AITraffic.P3D
                         // Flap data is requested for airplanes only. Fuel data is requested for
                         // both airplanes and helicopters.
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLAP_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FLAP_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         if(collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FUEL_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FUEL_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         if (collectHelicopters)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FUEL_DATA, 0, SIMOBJECT_TYPE.HELICOPTER);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_FUEL_DATA, requestRadiusMeters, SIMOBJECT_TYPE.HELICOPTER);
 
                         // Runway, parking, ETD and ETA are refreshed every five seconds for
                         // airplanes. Helicopters receive this data only once, when added.
                         if (collectAirplanes)
-                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_AISYSTEM_DATA, 0, SIMOBJECT_TYPE.AIRPLANE);
+                            SimConnect.RequestDataOnSimObjectType(RequestIdentifier.REQUEST_SIMOBJECT_DATA_BY_TYPE, DataIdentifier.AIOBJECT_AISYSTEM_DATA, requestRadiusMeters, SIMOBJECT_TYPE.AIRPLANE);
 
                         break;
                     }

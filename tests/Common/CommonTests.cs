@@ -65,11 +65,11 @@ namespace GaltaRa.Tests.Common
         }
 
         [Fact]
-        public void AReportEndingInACloudLayerReturns()
+        public async Task AReportEndingInACloudLayerReturns()
         {
             Task<METAR_Simulator> decoding = Task.Run(() => new METAR_Simulator("LOWI&A579 METAR 051350Z 24015KT&D900LG 9999&B-25&D3000 FEW040&CU001FNMN000N"));
-            Assert.True(decoding.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Equal("FEW040&CU001FNMN000N", decoding.Result.PartialObstruction);
+            Assert.Same(decoding, await Task.WhenAny(decoding, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.Equal("FEW040&CU001FNMN000N", (await decoding).PartialObstruction);
         }
     }
 

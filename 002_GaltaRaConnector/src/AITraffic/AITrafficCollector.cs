@@ -213,11 +213,7 @@ namespace GaltaRa.Connector.AITraffic
                                 return;
                             else
                             {
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
-                                    return;
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
-                                    return;
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
+                                if (!(this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() is AISimObject_Aviation))
                                     return;
                             }
                             var ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == objectID)).Single());
@@ -230,11 +226,7 @@ namespace GaltaRa.Connector.AITraffic
                                 return;
                             else
                             {
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
-                                    return;
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
-                                    return;
-                                if (this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
+                                if (!(this.AIObjects.Where(n => (n.ObjectID == objectID)).Single() is AISimObject_Aviation))
                                     return;
                             }
                             var ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == objectID)).Single());
@@ -377,11 +369,7 @@ namespace GaltaRa.Connector.AITraffic
                                 return;
                             else
                             {
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
-                                    return;
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
-                                    return;
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
+                                if (!(AIObjects.Where(n => (n.ObjectID == objectID)).Single() is AISimObject_Aviation))
                                     return;
                             }
                             var ai = (AISimObject_Aviation)AIObjects.Where(n => (n.ObjectID == objectID)).Single();
@@ -394,11 +382,7 @@ namespace GaltaRa.Connector.AITraffic
                                 return;
                             else
                             {
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_GroundVehicle != null)
-                                    return;
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Boat != null)
-                                    return;
-                                if (AIObjects.Where(n => (n.ObjectID == objectID)).Single() as AISimObject_Human != null)
+                                if (!(AIObjects.Where(n => (n.ObjectID == objectID)).Single() is AISimObject_Aviation))
                                     return;
                             }
                             var ai = (AISimObject_Aviation)AIObjects.Where(n => (n.ObjectID == objectID)).Single();

@@ -219,5 +219,22 @@ namespace GaltaRa.Tests.Connector
             Assert.Equal("07L", ai.AI_TRAFFIC_ASSIGNED_RUNWAY);
             Assert.Equal(40000, ai.AI_TRAFFIC_ETA);
         }
+
+        [Fact]
+        public void AirplaneJustOffTheEquatorAndZeroMeridianIsCollectedAtItsPosition()
+        {
+            sim.PlaceUserAircraft(Airplane("User Cessna", 0.5, 0.5, "", ""));
+            uint airplane = sim.PlaceObject("Airplane", Airplane("Airbus A320 Lufthansa", 0.00005, 0.5, "Lufthansa", "400"));
+            connection = new SimConnect_LANVORA(sim);
+            AITrafficCollector_P3D collector = new AITrafficCollector_P3D(connection, true, false, false, false);
+            Pass(1);
+            AISimObject_Airplane ai = Assert.IsType<AISimObject_Airplane>(Tracked(collector, airplane));
+            Assert.Equal(0.00005, ai.CurrentLocation.getLAT(), 9);
+
+            sim.SetVariable(airplane, "PLANE LONGITUDE", -0.00003);
+            Pass(1);
+            Assert.Equal(0.00005, ai.CurrentLocation.getLAT(), 9);
+            Assert.Equal(-0.00003, ai.CurrentLocation.getLON(), 9);
+        }
     }
 }

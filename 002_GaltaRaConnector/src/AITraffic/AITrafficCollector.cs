@@ -517,7 +517,7 @@ namespace GaltaRa.Connector.AITraffic
             if (res == null)
                 return;
 
-            ai.CurrentLocation = new GeoPoint(res.Value.PLANE_LATITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString(CultureInfo.InvariantCulture));
+            ai.CurrentLocation = new GeoPoint(res.Value.PLANE_LATITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString("0.###############", CultureInfo.InvariantCulture));
 
             if (ai is AISimObject_Aviation)
             {
@@ -546,7 +546,7 @@ namespace GaltaRa.Connector.AITraffic
             {
                 ai.PLANE_ALTITUDE= res.Value.PLANE_ALTITUDE;
             }
-            GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString(CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString(CultureInfo.InvariantCulture));
+            GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString("0.###############", CultureInfo.InvariantCulture));
             // Only a reading at exactly 0 / 0 keeps the previous location.
             if (prevLoc.getLAT() != 0 || prevLoc.getLON() != 0)
                 ai.CurrentLocation = prevLoc;

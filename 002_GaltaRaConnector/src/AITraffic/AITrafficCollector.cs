@@ -46,6 +46,11 @@ namespace GaltaRa.Connector.AITraffic
         /// the simulator returns only the user's aircraft.
         /// </summary>
         protected const uint requestRadiusMeters = 200000;
+        /// <summary>
+        /// Format of the coordinates handed to GeoPoint's text constructor: a plain decimal, never
+        /// exponent form, which the parser would read as degrees and minutes ("5E-05" as 5° 05′).
+        /// </summary>
+        private const string plainDecimal = "0.###############";
         protected AITrafficCollector()
         {
         }
@@ -517,7 +522,7 @@ namespace GaltaRa.Connector.AITraffic
             if (res == null)
                 return;
 
-            ai.CurrentLocation = new GeoPoint(res.Value.PLANE_LATITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString("0.###############", CultureInfo.InvariantCulture));
+            ai.CurrentLocation = new GeoPoint(res.Value.PLANE_LATITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture));
 
             if (ai is AISimObject_Aviation)
             {
@@ -546,7 +551,7 @@ namespace GaltaRa.Connector.AITraffic
             {
                 ai.PLANE_ALTITUDE= res.Value.PLANE_ALTITUDE;
             }
-            GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString("0.###############", CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString("0.###############", CultureInfo.InvariantCulture));
+            GeoPoint prevLoc = new GeoPoint(res.Value.PLANE_LATITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture), res.Value.PLANE_LONGITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture), res.Value.PLANE_ALTITUDE.ToString(plainDecimal, CultureInfo.InvariantCulture));
             // Only a reading at exactly 0 / 0 keeps the previous location.
             if (prevLoc.getLAT() != 0 || prevLoc.getLON() != 0)
                 ai.CurrentLocation = prevLoc;

@@ -23,5 +23,22 @@ namespace GaltaRa.Tests.Utilities
             Assert.Contains("trace " + marker + Environment.NewLine, text);
             Assert.Contains("failure " + marker, text);
         }
+
+        [Fact]
+        public void ALogThatCannotBeWrittenIsGivenUp()
+        {
+            string log = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Log_GaltaRa.Utilities.txt");
+            File.Delete(log);
+            Directory.CreateDirectory(log);
+            try
+            {
+                UtilLogger.log("lost");
+                UtilLogger.logStackTrace("lost");
+            }
+            finally
+            {
+                Directory.Delete(log);
+            }
+        }
     }
 }

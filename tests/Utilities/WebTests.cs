@@ -84,10 +84,24 @@ namespace GaltaRa.Tests.Utilities
         {
             Assert.Equal(HttpStatusCode.OK, Web.HttpStatusCode(server.BaseUrl + "file.txt", "sid=abc; path=/"));
             Assert.Contains("sid=abc", server.Cookies.ToArray());
+            Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol);
+            Web.HttpStatusCode(server.BaseUrl + "file.txt", "token=YWJjZA==; path=/");
+            Assert.Contains("token=YWJjZA==", server.Cookies.ToArray());
             Assert.Equal(HttpStatusCode.NotFound, Web.HttpStatusCode(server.BaseUrl + "missing.txt", ""));
             Assert.True(Web.FileOnline(server.BaseUrl + "file.txt", ""));
             Assert.False(Web.FileOnline(server.BaseUrl + "missing.txt", ""));
             Assert.True(Web.FileOnline("https://cdn-files.example/any.zip", ""));
+        }
+
+        [Fact]
+        public void AHostThatDoesNotAnswerCountsAsUnavailable()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, Web.HttpStatusCode("http://127.0.0.1:" + closedPort + "/file.txt", ""));
+            Assert.False(Web.FileOnline("http://127.0.0.1:" + closedPort + "/file.txt", ""));
         }
 
         [Fact]
@@ -115,6 +129,10 @@ namespace GaltaRa.Tests.Utilities
             Exception offline = Assert.Throws<Exception>(() => Web.DownloadFileAsync(server.BaseUrl + "missing.txt", target, "", (s, e) => { }, (s, e) => { }));
             Assert.Equal("File Offline", offline.Message);
             Assert.False(File.Exists(target));
+
+            completed = null;
+            Web.DownloadFileAsync("not a url", target, "", (s, e) => { completed = e; }, (s, e) => { });
+            Assert.IsType<UriFormatException>(completed.Error);
         }
 
         [Fact]

@@ -17,38 +17,45 @@ namespace GaltaRa.Utilities.Logger
             log(Assembly.GetEntryAssembly().Location);
         }
 
-        public static void log(string message)
+        public static void log(string message, int retries = 10)
         {
             string loc = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             try
             {
-                StreamWriter w = File.AppendText(Path.Combine(loc, "Log_GaltaRa.Utilities.txt"));
-                w.Write("\r\nLog Entry : ");
-                w.WriteLine("{0} {1}", DateTime.Now.ToLongTimeString(), DateTime.Now.ToLongDateString());
-                w.WriteLine("  :");
-                w.WriteLine("  :{0}", message);
-                w.WriteLine("-------------------------------");
-                w.Close();
+                using (StreamWriter w = File.AppendText(Path.Combine(loc, "Log_GaltaRa.Utilities.txt")))
+                {
+                    w.Write("\r\nLog Entry : ");
+                    w.WriteLine("{0} {1}", DateTime.Now.ToLongTimeString(), DateTime.Now.ToLongDateString());
+                    w.WriteLine("  :");
+                    w.WriteLine("  :{0}", message);
+                    w.WriteLine("-------------------------------");
+                    w.Close();
+                }
             }
             catch
             {
-                // On a write failure the method calls itself with the same message, so it only
-                // returns once a write succeeds.
-                UtilLogger.log(message);
+                // On a write failure the method calls itself with the same message, up to the
+                // given number of retries, then gives up, so a log that cannot be written does
+                // not overflow the stack.
+                if (retries > 0)
+                    UtilLogger.log(message, retries - 1);
             }
         }
-        public static void logStackTrace(string trace)
+        public static void logStackTrace(string trace, int retries = 10)
         {
             string loc = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             try
             {
-                StreamWriter w = File.AppendText(Path.Combine(loc, "Log_GaltaRa.Utilities.txt"));
-                w.WriteLine(trace);
-                w.Close();
+                using (StreamWriter w = File.AppendText(Path.Combine(loc, "Log_GaltaRa.Utilities.txt")))
+                {
+                    w.WriteLine(trace);
+                    w.Close();
+                }
             }
             catch
             {
-                UtilLogger.logStackTrace(trace);
+                if (retries > 0)
+                    UtilLogger.logStackTrace(trace, retries - 1);
             }
         }
         public static void logException(Exception e)

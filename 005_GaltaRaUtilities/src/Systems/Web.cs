@@ -13,7 +13,8 @@ namespace GaltaRa.Utilities.Systems
 {
     /// <summary>
     /// Static download, URL and status helpers. The wc field is static, so every DownloadFile and
-    /// DownloadFileAsync call in the process uses the same field.
+    /// DownloadFileAsync call in the process uses the same field. DownloadFile works and waits on
+    /// its own client, so a download started while it waits does not end it.
     /// </summary>
     public static class Web
     {
@@ -35,8 +36,8 @@ namespace GaltaRa.Utilities.Systems
             try
             {
                 // This is a process-wide ServicePointManager setting, so it also applies to every
-                // later request in the process.
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                // later request in the process. Only TLS 1.2 is allowed, not SSL 3 or older TLS.
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 if (File.Exists(saveLocation))
                 {
                     File.Delete(saveLocation);
@@ -45,32 +46,32 @@ namespace GaltaRa.Utilities.Systems
 
                 // If the file is not online, the method returns without downloading anything.
                 if (FileOnline(url,cookie))
-                    using (wc = new WebClient())
+                    using (WebClient client = wc = new WebClient())
                     {
 
-                        wc.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
-                        wc.Headers.Add("User-Agent", "GaltaRa");
+                        client.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
+                        client.Headers.Add("User-Agent", "GaltaRa");
                         if (cookie != "")
                         {
-                            wc.Headers.Add("Cookie", cookie);
+                            client.Headers.Add("Cookie", cookie);
                         }
                         if (async)
                         {
-                            wc.DownloadFileAsync(new Uri(url), saveLocation);
+                            client.DownloadFileAsync(new Uri(url), saveLocation);
                             // Pumps the WPF dispatcher at background priority until the download
                             // ends. The UI keeps repainting while the caller is still blocked.
                             // This needs Application.Current, so it only works inside a running
                             // WPF application.
-                            while (wc.IsBusy)
+                            while (client.IsBusy)
                             {
                                 PumpDispatcher();
                             }
                         }
                         else
                         {
-                            wc.DownloadFile(new Uri(url), saveLocation);
+                            client.DownloadFile(new Uri(url), saveLocation);
                         }
-                        wc.Dispose();
+                        client.Dispose();
                         // Clears the shared field so it does not keep pointing at a disposed
                         // client.
                         wc = null;
@@ -97,16 +98,17 @@ namespace GaltaRa.Utilities.Systems
         /// </summary>
         public static HttpStatusCode HttpStatusCode(string url, string cookie)
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             System.Net.HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
             if (cookie != "")
             {
 
                 CookieContainer cookieContainer = new CookieContainer();
-                // Example: "sid=abc; path=/" gives name "sid" and value "abc". The first pair must
-                // contain '=', or the [1] index throws.
+                // Example: "sid=abc; path=/" gives name "sid" and value "abc". The value is all
+                // after the first '=', so "t=a2==" keeps "a2==". The first pair must contain '=',
+                // or the [1] index throws.
                 String cookieName = cookie.Split(new char[] { ';' })[0].Split(new char[] { '=' })[0];
-                String cookieValue = cookie.Split(new char[] { ';' })[0].Split(new char[] { '=' })[1];
+                String cookieValue = cookie.Split(new char[] { ';' })[0].Split(new char[] { '=' }, 2)[1];
                 Uri uri = new Uri(url);
                 
                 cookieContainer.Add(new Cookie(cookieName, cookieValue) { Domain = uri.Host });
@@ -122,7 +124,16 @@ namespace GaltaRa.Utilities.Systems
             }
             catch (WebException ex)
             {
-                return ((HttpWebResponse)ex.Response).StatusCode;
+                // With no response at all (DNS failure, refused connection, timeout) the server
+                // counts as unavailable.
+                if (ex.Response == null)
+                {
+                    return System.Net.HttpStatusCode.ServiceUnavailable;
+                }
+                using (HttpWebResponse response = (HttpWebResponse)ex.Response)
+                {
+                    return response.StatusCode;
+                }
             }
 
         }
@@ -142,7 +153,14 @@ namespace GaltaRa.Utilities.Systems
             }
             catch (WebException ex)
             {
-                return ((FtpWebResponse)ex.Response).StatusCode;
+                if (ex.Response == null)
+                {
+                    return System.Net.FtpStatusCode.ServiceNotAvailable;
+                }
+                using (FtpWebResponse response = (FtpWebResponse)ex.Response)
+                {
+                    return response.StatusCode;
+                }
             }
         }
         /// <summary>
@@ -286,13 +304,14 @@ namespace GaltaRa.Utilities.Systems
         /// <summary>
         /// Starts the download and returns at once. Progress and completion are reported only
         /// through the given handlers. The existing file is deleted before the online check. An
-        /// offline file raises "File Offline", and every other exception is swallowed.
+        /// offline file raises "File Offline", and every other exception goes to the completion
+        /// handler as its error.
         /// </summary>
         public static void DownloadFileAsync(string url_input, string saveLocation, string cookie, AsyncCompletedEventHandler downloadFileCompleted, DownloadProgressChangedEventHandler downloadProgressChangedEventHandler)
         {
             try
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 if (File.Exists(saveLocation))
                 {
                     File.Delete(saveLocation);
@@ -327,6 +346,7 @@ namespace GaltaRa.Utilities.Systems
                 {
                     throw new Exception("File Offline");
                 }
+                downloadFileCompleted(null, new AsyncCompletedEventArgs(x, false, null));
 
             }
 

@@ -72,6 +72,19 @@ namespace GaltaRa.Tests.Common
         }
 
         [Fact]
+        public void CommentsInTaxiInstructionsAreSkipped()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "galtara-airport-" + Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file, Xml.Replace("<TaxiInstructions>", "<TaxiInstructions><!-- via A -->"));
+
+            XML_AirportInformation info = XMLFile_AirportInformation.LoadFile(file);
+
+            XML_ParkingArea area = Assert.Single(info.ParkingAreas);
+            Assert.Equal("IN1", Assert.Single(area.TaxiInsructions).Transition_ID);
+            Assert.Single(Assert.Single(area.HeliPads).TaxiOut_Waypoints);
+        }
+
+        [Fact]
         public void AnUnreadableFileGivesTheEmptyResult()
         {
             string file = Path.Combine(Path.GetTempPath(), "galtara-airport-" + Path.GetRandomFileName() + ".xml");

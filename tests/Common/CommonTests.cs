@@ -65,6 +65,14 @@ namespace GaltaRa.Tests.Common
         }
 
         [Fact]
+        public void AReportEndingAfterItsWindsIsDecoded()
+        {
+            METAR_Simulator calm = new METAR_Simulator("EDDF&A111 METAR 121850Z 27010KT&D975NG");
+            Assert.Equal("27010KT", calm.SurfaceWinds);
+            Assert.Null(calm.MIN_MAX_WIND_DIR);
+        }
+
+        [Fact]
         public async Task AReportEndingInACloudLayerReturns()
         {
             Task<METAR_Simulator> decoding = Task.Run(() => new METAR_Simulator("LOWI&A579 METAR 051350Z 24015KT&D900LG 9999&B-25&D3000 FEW040&CU001FNMN000N"));

@@ -31,7 +31,8 @@ namespace GaltaRa.Common.FlightSimulator.Routes
         public PLN() { }
         public PLN(string location)
         {
-            base.Name = new System.IO.FileInfo(location).Name;
+            // The name is kept without its extension, which GetPath puts back.
+            base.Name = System.IO.Path.GetFileNameWithoutExtension(location);
             base.Directory = new System.IO.FileInfo(location).DirectoryName;
 
             Read(location);

@@ -56,8 +56,8 @@ namespace GaltaRa.Common.FlightSimulator.Weather
             decodeSurfaceWinds(part);
             remains = remains.Replace(part + " ", "");
             // The fourth character of a token being 'V' marks a variable wind direction range. A
-            // token shorter than four characters throws here.
-            if (remains.Split(' ')[0][3] == 'V')
+            // token shorter than four characters, or the end of the report, is none.
+            if (remains.Split(' ')[0].Length > 3 && remains.Split(' ')[0][3] == 'V')
             {
                 MIN_MAX_WIND_DIR = remains.Split(' ')[0];
                 remains = remains.Replace(MIN_MAX_WIND_DIR + " ", "");
@@ -69,7 +69,7 @@ namespace GaltaRa.Common.FlightSimulator.Weather
                 part = remains.Split(' ').First();
                 WindsAloft_Format1.Add(part);
                 remains = remains.Replace(part + " ", "");
-                if (remains.Split(' ')[0][3] == 'V')
+                if (remains.Split(' ')[0].Length > 3 && remains.Split(' ')[0][3] == 'V')
                 {
                     MIN_MAX_WIND_DIR = remains.Split(' ')[0];
                     remains = remains.Replace(MIN_MAX_WIND_DIR + " ", "");

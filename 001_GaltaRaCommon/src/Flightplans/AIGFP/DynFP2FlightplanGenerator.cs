@@ -377,17 +377,6 @@ namespace GaltaRa.Common.Flightplans.AIGFP
                                 AP_CurrentLocation = (predictedFollowingFlight as RouteFlight_DynamicFP).ArrivalAirport;
                             }
 
-                            // The flag records whether the aircraft ends this leg back at its home
-                            // base; the option filtering above depends on it.
-                            if (AP_CurrentLocation != reg.Homebase)
-                            {
-                                EmergencyExit = false;
-                            }
-                            else
-                            {
-                                EmergencyExit = true;
-                            }
-
 
                             AIGFP_FLIGHTTYPE FP_FlightType = predictedFollowingFlight.Flighttype;
                             ATCroute = new Route_LANVORA(route);
@@ -482,6 +471,17 @@ namespace GaltaRa.Common.Flightplans.AIGFP
                                 LastLocalLandingTime = GaltaRa.Utilities.General.Math.Mod((localDeparture_inMinutes + travelDuration), 7 * 24 * 60);
                                 // The next leg departs from where this one arrived.
                                 AP_HomeBase = AP_CurrentLocation;
+                                // The flag records whether the aircraft ends this leg back at its
+                                // home base; the option filtering above depends on it. It is set
+                                // only for a leg that is flown.
+                                if (AP_CurrentLocation != reg.Homebase)
+                                {
+                                    EmergencyExit = false;
+                                }
+                                else
+                                {
+                                    EmergencyExit = true;
+                                }
                                 // A leg whose scheduled departure and arrival fall on different
                                 // days ends the day's loop, so no further legs are stacked after a
                                 // midnight crossing.
@@ -569,6 +569,9 @@ namespace GaltaRa.Common.Flightplans.AIGFP
                         catch (Exception e)
                         {
                             Console.WriteLine(e.ToString());
+                            // A failed leg ends the day, so an error that repeats on every try
+                            // cannot keep the loop going.
+                            newRound = false;
                         }
                     }
                 }

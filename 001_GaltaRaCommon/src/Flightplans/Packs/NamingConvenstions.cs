@@ -1,7 +1,9 @@
-using GaltaRa.Common.Environment.DateTime;
-
 namespace GaltaRa.Common.Flightplans.Packs
 {
+    // Imported inside the namespace, so Seasons names the enum here and not the sibling
+    // namespace GaltaRa.Common.Flightplans.Seasons.
+    using GaltaRa.Common.Environment.DateTime;
+
     public static class NamingConvenstions
     {
         /// <summary>

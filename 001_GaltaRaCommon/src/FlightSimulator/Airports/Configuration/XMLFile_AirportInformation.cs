@@ -234,9 +234,9 @@ namespace GaltaRa.Common.FlightSimulator.Airports.Configuration
 
         private static void readParkingAreaTaxiInstructions(XML_ParkingArea area, System.Xml.XmlNode instructionsNode)
         {
-            // Every child counts as an instruction set whatever its name, so each needs id and
-            // list attributes; a comment node would throw.
-            foreach (System.Xml.XmlNode instructionSet in instructionsNode.ChildNodes)
+            // Every child element counts as an instruction set whatever its name, so each needs id
+            // and list attributes; comments are skipped.
+            foreach (System.Xml.XmlNode instructionSet in instructionsNode.SelectNodes("*"))
             {
                 XML_TaxiInstruction xml_tin = new XML_TaxiInstruction();
                 xml_tin.Transition_ID = instructionSet.Attributes["id"].Value;
@@ -290,8 +290,9 @@ namespace GaltaRa.Common.FlightSimulator.Airports.Configuration
 
         private static void readParkingTaxiInstructions(XML_Parking parking, System.Xml.XmlNode instructionsNode)
         {
-            // Every child needs a list attribute, but only those named in or out are kept.
-            foreach (System.Xml.XmlNode instructionSet in instructionsNode.ChildNodes)
+            // Every child element needs a list attribute, but only those named in or out are kept;
+            // comments are skipped.
+            foreach (System.Xml.XmlNode instructionSet in instructionsNode.SelectNodes("*"))
             {
                 XML_TaxiInstruction xml_tin = new XML_TaxiInstruction();
 

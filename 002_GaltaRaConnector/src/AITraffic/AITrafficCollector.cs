@@ -585,7 +585,7 @@ namespace GaltaRa.Connector.AITraffic
                 case "state_wait_init_confirm": state = AI_TRAFFIC_STATE.INIT; break;
                 case "state_wait_for_engine_start": state = AI_TRAFFIC_STATE.STARTUP; break; ;
                 case "state_sleep": state = AI_TRAFFIC_STATE.SLEEP; break; ;
-                case "state_file_flight_plan": state = AI_TRAFFIC_STATE.CLEARANCE; break; ;
+                case "state_file_flight_plan": state = AI_TRAFFIC_STATE.FLT_PLAN; break; ;
                 case "state_ifr_clearance": state = AI_TRAFFIC_STATE.CLEARANCE; break; ;
                 case "state_push_back_begin": state = AI_TRAFFIC_STATE.PUSH_BACK_1; break; ;
                 case "state_push_back_continue": state = AI_TRAFFIC_STATE.PUSH_BACK_2; break; ;

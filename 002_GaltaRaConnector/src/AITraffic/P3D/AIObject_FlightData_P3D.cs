@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace GaltaRa.Connector.AITraffic.P3D
@@ -24,5 +25,8 @@ namespace GaltaRa.Connector.AITraffic.P3D
 
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
         public string AI_TRAFFIC_TOAIRPORT;
+
+        public Int32 AI_TRAFFIC_ETD;
+        public Int32 AI_TRAFFIC_ETA;
     }
 }

@@ -865,6 +865,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = text;
+                Errors.Add(error);
             }
         }
         /// <summary>
@@ -889,6 +890,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input cruise speed: {0}. Allowable range is 1 to {1}.", text, AircraftSpeedLimit);
+                    Errors.Add(error);
                 }
             }
             else
@@ -899,6 +901,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input cruise speed: {0}. The provided value must be an integer value.", text);
+                Errors.Add(error);
             }
         }
         /// <summary>
@@ -923,6 +926,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input parking radius: {0}. Parking radius must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -933,6 +937,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input parking radius: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseWingSpan(string text, int column, int lineNumber)
@@ -953,6 +958,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input wing span: {0}. Wing span must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -963,6 +969,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input wing span: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseLength(string text, int column, int lineNumber)
@@ -983,6 +990,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input length: {0}. Length must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -993,6 +1001,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input length: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         /// <summary>
@@ -1017,6 +1026,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. MinGroundSeparation must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1027,6 +1037,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseLowerCruiseAlt(string text, int column, int lineNumber)
@@ -1047,6 +1058,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. LowerCruiseAlt must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1057,6 +1069,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseUpperCruiseAlt(string text, int column, int lineNumber)
@@ -1077,6 +1090,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. UpperCruiseAlt must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1087,6 +1101,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseServiceCeiling(string text, int column, int lineNumber)
@@ -1107,6 +1122,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. ServiceCeiling must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1117,6 +1133,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseLowerClimbFactor(string text, int column, int lineNumber)
@@ -1137,6 +1154,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. LowerClimbFactor must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1147,6 +1165,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseUpperClimbFactor(string text, int column, int lineNumber)
@@ -1167,6 +1186,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. UpperClimbFactor must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1177,6 +1197,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseInterval(string text, int column, int lineNumber)
@@ -1197,6 +1218,7 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. Interval must be greater than 0", text);
+                    Errors.Add(error);
                 }
             }
             else
@@ -1207,6 +1229,7 @@ namespace GaltaRa.Databases.Transport
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         /// <summary>
@@ -1230,16 +1253,18 @@ namespace GaltaRa.Databases.Transport
                     error.Column = column;
                     error.Row = lineNumber;
                     error.Message = String.Format("Input: {0}. Minimum approach speed must be greater than or equal to 0", text);
+                    Errors.Add(error);
                 }
             }
             else
             {
                 DatabaseError error = new DatabaseError();
                 error.Type = DatabaseErrorType.PARSE;
-                error.Code = DatabaseErrorCode.INTERVAL_INVALID;
+                error.Code = DatabaseErrorCode.MIN_APPROACH_SPEED_INVALID;
                 error.Column = column;
                 error.Row = lineNumber;
                 error.Message = String.Format("Input: {0}. The provided value must be positive decimal value.", text);
+                Errors.Add(error);
             }
         }
         public void ParseWakeTurbulenceCategory(string text, int column, int lineNumber)
@@ -1347,12 +1372,14 @@ namespace GaltaRa.Databases.Transport
                     }
                 }
 
-                // If no entry exceeds the upper bound but some entry reaches the lower bound, both
-                // loops run to the end, leaving min and max at the array length. Stepping min back
-                // one makes the pick below return the last entry.
+                // If no entry exceeds the upper bound, min ends at the array length, and so does max
+                // when some entry reaches the lower bound. Stepping min back one and setting max to
+                // the length makes the pick below return the last entry, also when the lower bound
+                // lies above every entry.
                 if (!found)
                 {
                     min--;
+                    max = rules_from_SO.Length;
                 }
 
                 // Random.Next excludes its upper bound, so the pick falls between min and max - 1,
@@ -1482,8 +1509,8 @@ namespace GaltaRa.Databases.Transport
             sb.Append(FormatXmlElementValue("Group", Group));
             sb.Append(FormatXmlElementValue("IATA", IATA));
             sb.Append(FormatXmlElementValue("ICAO", ICAO));
-            sb.Append(FormatXmlElementValue("Name", Name));
-            sb.Append(FormatXmlElementValue("RegexPattern", RegexPattern));
+            sb.Append(FormatXmlElementValue("Name", System.Security.SecurityElement.Escape(Name)));
+            sb.Append(FormatXmlElementValue("RegexPattern", System.Security.SecurityElement.Escape(RegexPattern)));
             sb.Append(FormatXmlElementValue("Speed", Speed.ToString("0")));
             sb.Append(FormatXmlElementValue("ServiceCeiling", ServiceCeiling.ToString("0")));
             sb.Append(FormatXmlElementValue("Parking", Parking.ToString().Replace(",", ".")));

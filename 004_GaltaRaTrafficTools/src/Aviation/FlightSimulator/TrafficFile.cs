@@ -159,7 +159,7 @@ namespace GaltaRa.TrafficTools.Aviation.FlightSimulator
             tf.Airports.AddRange(ttools.Airports.Data);
             tf.Airports.Sort();
             tf.Flightplans.AddRange(ttools.Flightplans.Data);
-            tf.Aircraft.Sort();
+            tf.Flightplans.Sort();
             tf.WriteFileHeader();
             // Pointers use the database lengths, so every list must be complete before this call.
             tf.SetupDatabasePointers();

@@ -329,7 +329,7 @@ namespace GaltaRa.Utilities.General
             // fraction that rounds up to a whole carries into the minutes or degrees.
             GeoPoint rounded = new GeoPoint(roundToFormat(LAT, counts), LON);
             string[] charToCheck = { "D", "M", "S", "d", "m", "s" };
-            string desc = (string)input.Clone();
+            string desc = input;
             for (int i = 0; i < charToCheck.Length; i++)
             {
                 if (counts.ContainsKey(charToCheck[i]))
@@ -338,10 +338,10 @@ namespace GaltaRa.Utilities.General
                     desc = desc.Replace(rept(charToCheck[i], times), rounded.getLatParam(charToCheck[i], times));
                 }
             }
-            bool neg = LAT >= 0;
+            bool north = LAT >= 0;
             // This runs after the letter pass, so the inserted "S" or "W" is not taken as a
             // seconds field.
-            desc = desc.Replace("@", neg ? "N" : "S").Replace("#", (neg ? "" : "-")).Replace("+", (neg ? "+" : "-"));
+            desc = desc.Replace("@", north ? "N" : "S").Replace("#", (north ? "" : "-")).Replace("+", (north ? "+" : "-"));
             return desc;
         }
         public string getFormattedLongitude(string input)
@@ -349,7 +349,7 @@ namespace GaltaRa.Utilities.General
             Dictionary<string, int> counts = countEach(input);
             GeoPoint rounded = new GeoPoint(LAT, roundToFormat(LON, counts));
             string[] charToCheck = { "D", "M", "S", "d", "m", "s" };
-            string desc = (string)input.Clone();
+            string desc = input;
             for (int i = 0; i < charToCheck.Length; i++)
             {
                 if (counts.ContainsKey(charToCheck[i]))
@@ -359,8 +359,8 @@ namespace GaltaRa.Utilities.General
                 }
             }
 
-            bool neg = LON >= 0;
-            desc = desc.Replace("@", neg ? "E" : "W").Replace("#", (neg ? "" : "-")).Replace("+", (neg ? "+" : "-"));
+            bool east = LON >= 0;
+            desc = desc.Replace("@", east ? "E" : "W").Replace("#", (east ? "" : "-")).Replace("+", (east ? "+" : "-"));
             return desc;
         }
 

@@ -120,7 +120,7 @@ namespace GaltaRa.Utilities.Systems
             {
                 System.Net.HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 response.Close();
-                return (HttpStatusCode)response.StatusCode;
+                return response.StatusCode;
             }
             catch (WebException ex)
             {
@@ -149,7 +149,7 @@ namespace GaltaRa.Utilities.Systems
             {
                 System.Net.FtpWebResponse response = (FtpWebResponse)request.GetResponse();
                 response.Close();
-                return (FtpStatusCode)response.StatusCode;
+                return response.StatusCode;
             }
             catch (WebException ex)
             {
@@ -231,19 +231,19 @@ namespace GaltaRa.Utilities.Systems
                                 i_month = start_month;
                                 first = true;
                             }
-                            string temUrl = "https://mirror-one.example" + "/" + i_year.ToString() + "/" + "" + string.Format("{0:00}", i_month) + "/" + file_name;
-                            if (Systems.Web.HttpStatusCode(temUrl, "") == System.Net.HttpStatusCode.OK)
+                            string candidateUrl = "https://mirror-one.example" + "/" + i_year.ToString() + "/" + string.Format("{0:00}", i_month) + "/" + file_name;
+                            if (Systems.Web.HttpStatusCode(candidateUrl, "") == System.Net.HttpStatusCode.OK)
                             {
-                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + temUrl);
-                                return temUrl;
+                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + candidateUrl);
+                                return candidateUrl;
                             }
                             // The second candidate inserts "1" before every ".zip" in the name,
                             // for example "a.zip" becomes "a1.zip".
-                            temUrl = "https://mirror-one.example" + "/" + i_year.ToString() + "/" + "" + string.Format("{0:00}", i_month) + "/" + file_name.Replace(".zip", "1.zip");
-                            if (Systems.Web.HttpStatusCode(temUrl, "") == System.Net.HttpStatusCode.OK)
+                            candidateUrl = "https://mirror-one.example" + "/" + i_year.ToString() + "/" + string.Format("{0:00}", i_month) + "/" + file_name.Replace(".zip", "1.zip");
+                            if (Systems.Web.HttpStatusCode(candidateUrl, "") == System.Net.HttpStatusCode.OK)
                             {
-                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + temUrl);
-                                return temUrl;
+                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + candidateUrl);
+                                return candidateUrl;
                             }
                         }
 
@@ -269,17 +269,17 @@ namespace GaltaRa.Utilities.Systems
                                 i_month = start_month;
                                 first = true;
                             }
-                            string temUrl = "https://mirror-two.example" + "/" + i_year.ToString() + "/" + "" + string.Format("{0:00}", i_month) + "/" + file_name;
-                            if (Systems.Web.HttpStatusCode(temUrl, "") == System.Net.HttpStatusCode.OK)
+                            string candidateUrl = "https://mirror-two.example" + "/" + i_year.ToString() + "/" + string.Format("{0:00}", i_month) + "/" + file_name;
+                            if (Systems.Web.HttpStatusCode(candidateUrl, "") == System.Net.HttpStatusCode.OK)
                             {
-                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + temUrl);
-                                return temUrl;
+                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + candidateUrl);
+                                return candidateUrl;
                             }
-                            temUrl = "https://mirror-two.example" + "/" + i_year.ToString() + "/" + "" + string.Format("{0:00}", i_month) + "/" + file_name.Replace(".zip", "1.zip");
-                            if (Systems.Web.HttpStatusCode(temUrl, "") == System.Net.HttpStatusCode.OK)
+                            candidateUrl = "https://mirror-two.example" + "/" + i_year.ToString() + "/" + string.Format("{0:00}", i_month) + "/" + file_name.Replace(".zip", "1.zip");
+                            if (Systems.Web.HttpStatusCode(candidateUrl, "") == System.Net.HttpStatusCode.OK)
                             {
-                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + temUrl);
-                                return temUrl;
+                                Logger.UtilLogger.log("Changed Url (" + url_input + ") to :" + candidateUrl);
+                                return candidateUrl;
                             }
                         }
 

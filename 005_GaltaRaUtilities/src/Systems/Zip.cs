@@ -33,7 +33,7 @@ namespace GaltaRa.Utilities.Systems
                     foreach (var next in Directory.EnumerateFiles(location, "*.zip", SearchOption.AllDirectories))
                     {
                         FileInfo fi = new FileInfo(next);
-                        Unzip(next, Path.Combine(fi.DirectoryName, (new FileInfo(next).Name.Split(new char[] { '.' }).First())), false);
+                        Unzip(next, Path.Combine(fi.DirectoryName, (fi.Name.Split(new char[] { '.' }).First())), false);
                     }
 
                     Logger.UtilLogger.logStackTrace("Unziped: " + file);

@@ -61,14 +61,14 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
                     break;
             }
             this.Flags = data[pointer + 7];
-            this.Latitude = 90.0 - ((double)BitConverter.ToInt32(data, pointer + 12) * (180.0 / 0x20000000)); // Latitude = 90 - RawLatitude * 180 / 0x20000000
-            this.Longitude = ((double)BitConverter.ToInt32(data, pointer + 8) * (360.0 / 0x30000000)) - 180.0; // Longitude = RawLongitude * 360 / 0x30000000 - 180
+            this.Latitude = 90.0 - (BitConverter.ToInt32(data, pointer + 12) * (180.0 / 0x20000000)); // Latitude = 90 - RawLatitude * 180 / 0x20000000
+            this.Longitude = (BitConverter.ToInt32(data, pointer + 8) * (360.0 / 0x30000000)) - 180.0; // Longitude = RawLongitude * 360 / 0x30000000 - 180
             // Raw altitude is divided by 1000 using integer division, so fractions are cut off.
-            this.AltitudeInMeter = (int)BitConverter.ToInt32(data, pointer + 16) / 1000;
+            this.AltitudeInMeter = BitConverter.ToInt32(data, pointer + 16) / 1000;
             // Integer division by 1000: raw 113900000 becomes 113900.
-            this.Frequncy = (int)BitConverter.ToInt32(data, pointer + 20) / 1000;
-            this.Range = (double)BitConverter.ToSingle(data, pointer + 24);
-            this.MagneticVariation = (double)BitConverter.ToSingle(data, pointer + 28);
+            this.Frequncy = BitConverter.ToInt32(data, pointer + 20) / 1000;
+            this.Range = BitConverter.ToSingle(data, pointer + 24);
+            this.MagneticVariation = BitConverter.ToSingle(data, pointer + 28);
             // The true argument selects a different decoding of the full 32-bit word, unlike the
             // 27-bit identifiers in waypoints.
             this.Code = GaltaRa.Common.FlightSimualator.SceneryBGL.AirportBGLRecord.DecodeICAO(BitConverter.ToInt32(data, pointer + 32), true).Replace("\0", "");
@@ -76,9 +76,9 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
 
             // Same split as in waypoints: the low 11 bits hold the region and the top 21 bits the
             // airport.
-            string foo_ = Convert.ToString(BitConverter.ToInt32(data, pointer + 36), 2).PadLeft(32, '0');
-            string region_bits_1 = foo_.Substring(21, 11);
-            string airport_bits_1 = foo_.Substring(0, 21);
+            string region_airport_bits_1 = Convert.ToString(BitConverter.ToInt32(data, pointer + 36), 2).PadLeft(32, '0');
+            string region_bits_1 = region_airport_bits_1.Substring(21, 11);
+            string airport_bits_1 = region_airport_bits_1.Substring(0, 21);
 
             this.ICAORegion = GaltaRa.Common.FlightSimualator.SceneryBGL.AirportBGLRecord.DecodeICAO(Convert.ToInt32(region_bits_1, 2));
             this.AirportICAO = GaltaRa.Common.FlightSimualator.SceneryBGL.AirportBGLRecord.DecodeICAO(Convert.ToInt32(airport_bits_1, 2));

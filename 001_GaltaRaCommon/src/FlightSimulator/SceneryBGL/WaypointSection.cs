@@ -57,9 +57,9 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
             this.RouteCount = data[pointer + 7];
             // Raw latitude scales 0..0x20000000 onto 90..-90, so raw 0 gives 90 and raw 0x10000000
             // gives 0.
-            this.Latitude = 90.0 - ((double)BitConverter.ToInt32(data, pointer + 12) * (180.0 / 0x20000000)); // Latitude = 90 - RawLatitude * 180 / 0x20000000
+            this.Latitude = 90.0 - (BitConverter.ToInt32(data, pointer + 12) * (180.0 / 0x20000000)); // Latitude = 90 - RawLatitude * 180 / 0x20000000
             // Raw longitude scales 0..0x30000000 onto -180..180, so raw 0x18000000 gives 0.
-            this.Longitude = ((double)BitConverter.ToInt32(data, pointer + 8) * (360.0 / 0x30000000)) - 180.0; // Longitude = RawLongitude * 360 / 0x30000000 - 180
+            this.Longitude = (BitConverter.ToInt32(data, pointer + 8) * (360.0 / 0x30000000)) - 180.0; // Longitude = RawLongitude * 360 / 0x30000000 - 180
 
 
 
@@ -83,11 +83,11 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
 
 
             //Area_Airport
-            string foo = Convert.ToString(BitConverter.ToInt32(data, pointer + 24), 2).PadLeft(32, '0');
+            string region_airport_bits = Convert.ToString(BitConverter.ToInt32(data, pointer + 24), 2).PadLeft(32, '0');
             // In the bit string index 0 is the top bit: the low 11 bits hold the region and the
             // top 21 bits the airport.
-            string region_bits = foo.Substring(21, 11);
-            string airport_bits = foo.Substring(0, 21);
+            string region_bits = region_airport_bits.Substring(21, 11);
+            string airport_bits = region_airport_bits.Substring(0, 21);
 
             this.Region = GaltaRa.Common.FlightSimualator.SceneryBGL.AirportBGLRecord.DecodeICAO(Convert.ToInt32(region_bits, 2));
             this.Airport = GaltaRa.Common.FlightSimualator.SceneryBGL.AirportBGLRecord.DecodeICAO(Convert.ToInt32(airport_bits, 2));
@@ -122,7 +122,7 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
                     routeSegment.RouteID = Encoding.ASCII.GetString(data, inner_pointer + 1, 8).Replace("\0", ""); ;
 
 
-                    string bits1 = bits1 = Convert.ToString(BitConverter.ToInt32(data, inner_pointer + 9), 2).PadLeft(32, '0');
+                    string bits1 = Convert.ToString(BitConverter.ToInt32(data, inner_pointer + 9), 2).PadLeft(32, '0');
                     // The type sits in the low 2 bits, so only 0 to 3 can occur; the case for 5
                     // and the default both give NAMED, which is what 1 maps to.
                     var waypointType_ = Convert.ToInt32(bits1.Substring(30, 2), 2);
@@ -159,7 +159,7 @@ namespace GaltaRa.Common.FlightSimulator.SceneryBGL
 
                     /////////////////PREVIOUS WP ////////////////
 
-                    bits1 = bits1 = Convert.ToString(BitConverter.ToInt32(data, inner_pointer + 21), 2).PadLeft(32, '0');
+                    bits1 = Convert.ToString(BitConverter.ToInt32(data, inner_pointer + 21), 2).PadLeft(32, '0');
 
                     waypointType_ = Convert.ToInt32(bits1.Substring(30, 2), 2);
                     switch (waypointType_)

@@ -15,9 +15,7 @@ namespace GaltaRa.Common.FlightSimulator.Times
             var days = (int) (date - calcDate).TotalDays;
             // Example: 20160 minutes / 24 / 60 = 14 days. Integer division drops any partial day.
             var periodDays = period / 24 / 60;
-            var repeatDay = GaltaRa.Utilities.General.Math.Mod(days, periodDays);
-
-            return repeatDay;
+            return GaltaRa.Utilities.General.Math.Mod(days, periodDays);
         }
     }
 }

@@ -429,7 +429,7 @@ namespace GaltaRa.Common.Flightplans.AIGFP
                             // The local week-minute plus the offset is wrapped into the
                             // 10080-minute week, so early Monday departures west or east of UTC
                             // land at the end or start of the rotation.
-                            int depatureTime = (int)GaltaRa.Utilities.General.Math.Mod((localDeparture_inMinutes + offset_ut_local), 7 * 24 * 60);
+                            int depatureTime = GaltaRa.Utilities.General.Math.Mod((localDeparture_inMinutes + offset_ut_local), 7 * 24 * 60);
                             int arrivalTime = GaltaRa.Utilities.General.Math.Mod(depatureTime + travelDuration, 7 * 24 * 60);
                             // A leg is accepted only if it departs after the previous local
                             // landing. Otherwise it is discarded and counted, and more than 10

@@ -50,7 +50,7 @@ namespace GaltaRa.Common.FlightSimulator.SimObjects.Enum
         /// </summary>
         public static List<FltsimKey> Get()
         {
-            var keys = new List<FltsimKey>()
+            return new List<FltsimKey>()
             {
                 FltsimKey.ATC_AIRLINE,
                 FltsimKey.ATC_ID,
@@ -72,7 +72,6 @@ namespace GaltaRa.Common.FlightSimulator.SimObjects.Enum
                 FltsimKey.VISUALDAMAGE,
                 FltsimKey.ICAO_AIRLINE
             };
-            return keys;
         }
     }
 }

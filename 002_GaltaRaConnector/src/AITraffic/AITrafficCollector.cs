@@ -295,8 +295,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject_Aviation ai = null;
-                                ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
+                            AISimObject_Aviation ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
                             readFuelDataStruct(ai, data.Data[0]);
                             break;
                         }
@@ -304,8 +303,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject_Aviation ai = null;
-                            ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
+                            AISimObject_Aviation ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
                             readPayloadDataStruct(ai, data.Data[0]);
                             break;
                         }
@@ -313,8 +311,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject_Aviation ai = null;
-                            ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
+                            AISimObject_Aviation ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
                             readBrakeDataStruct(ai, data.Data[0]);
                             break;
                         }
@@ -398,8 +395,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject_Aviation ai = null;
-                            ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
+                            AISimObject_Aviation ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
                             readBrakeDataStruct(ai, data.Data[0]);
                             break;
                         }
@@ -407,8 +403,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject_Aviation ai = null;
-                            ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
+                            AISimObject_Aviation ai = ((AISimObject_Aviation)this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single());
                             readPosistionDataAviationStruct(ai, data.Data[0]);
                             break;
                         }
@@ -416,8 +411,7 @@ namespace GaltaRa.Connector.AITraffic
                         {
                             if (this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Count() == 0)
                                 return;
-                            AISimObject ai = null;
-                            ai = this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single();
+                            AISimObject ai = this.AIObjects.Where(n => (n.ObjectID == data.ObjectID)).Single();
                             readPosistionDataGroundVehiclesStruct(ai, data.Data[0]);
                             break;
                         }
@@ -556,9 +550,9 @@ namespace GaltaRa.Connector.AITraffic
             if (prevLoc.getLAT() != 0 || prevLoc.getLON() != 0)
                 ai.CurrentLocation = prevLoc;
 
-            // 57.29577951308232 is 180/π, the factor from radians to degrees. For example, 1.5708
-            // rad gives about 90.0°.
-            ai.PLANE_HEADING_DEGREES_TRUE = 57.29577951308232 * System.Convert.ToDouble(res.Value.PLANE_HEADING_DEGREES_TRUE);
+            // RAD_2_DEG is 180/π, the factor from radians to degrees. For example, 1.5708 rad gives
+            // about 90.0°.
+            ai.PLANE_HEADING_DEGREES_TRUE = Constants.RAD_2_DEG * System.Convert.ToDouble(res.Value.PLANE_HEADING_DEGREES_TRUE);
 
             if (ai.SIM_ON_GROUND != System.Convert.ToBoolean(res.Value.SIM_ON_GROUND))
             {
@@ -662,7 +656,7 @@ namespace GaltaRa.Connector.AITraffic
                 ai.CurrentLocation = prevLoc;
 
             // Radians to degrees, the same as the aviation reader.
-            ai.PLANE_HEADING_DEGREES_TRUE = 57.29577951308232 * System.Convert.ToDouble(res.Value.PLANE_HEADING_DEGREES_TRUE);
+            ai.PLANE_HEADING_DEGREES_TRUE = Constants.RAD_2_DEG * System.Convert.ToDouble(res.Value.PLANE_HEADING_DEGREES_TRUE);
             ai.SIM_DISABLED = System.Convert.ToBoolean(res.Value.SIM_DISABLED);
             ai.LastUpdate = DateTime.Now;
         }

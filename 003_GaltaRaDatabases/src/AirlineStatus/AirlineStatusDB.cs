@@ -33,7 +33,7 @@ namespace GaltaRa.Databases.AirlineStatus {
                         // Only lowercase "defunct" and "renamed" are taken; other statuses are
                         // skipped silently, and lines that are empty or have too few fields throw
                         // and are ignored by the empty catch.
-                        switch (currentLineParts[ 2 ].ToString())
+                        switch (currentLineParts[ 2 ])
                         {
                             case "defunct":
                                 List.Add(new AirlineStatusDBEntry()

@@ -428,16 +428,16 @@ namespace GaltaRa.Databases.Airports
             }
             else
             {
-                entry.ParseID(segments[0], lineNumber, 0);
-                entry.ParseICAO(segments[1], lineNumber, 1);
-                entry.ParseIATA(segments[2], lineNumber, 2);
-                entry.ParseFAA(segments[3], lineNumber, 3);
-                entry.ParseFS9(segments[4], lineNumber, 4);
-                entry.ParseFSX(segments[5], lineNumber, 5);
-                entry.ParseP3DV5(segments[6], lineNumber, 6);
-                entry.ParseCountry(segments[7], lineNumber, 7);
-                entry.ParseState(segments[8], lineNumber, 8);
-                entry.ParseCity(segments[9], lineNumber, 9);
+                entry.ParseID(segments[ColumnID], lineNumber, ColumnID);
+                entry.ParseICAO(segments[ColumnICAO], lineNumber, ColumnICAO);
+                entry.ParseIATA(segments[ColumnIATA], lineNumber, ColumnIATA);
+                entry.ParseFAA(segments[ColumnFAA], lineNumber, ColumnFAA);
+                entry.ParseFS9(segments[ColumnFS9], lineNumber, ColumnFS9);
+                entry.ParseFSX(segments[ColumnFSX], lineNumber, ColumnFSX);
+                entry.ParseP3DV5(segments[ColumnP3DV5], lineNumber, ColumnP3DV5);
+                entry.ParseCountry(segments[ColumnCountry], lineNumber, ColumnCountry);
+                entry.ParseState(segments[ColumnState], lineNumber, ColumnState);
+                entry.ParseCity(segments[ColumnCity], lineNumber, ColumnCity);
                 entry.ParseName(segments[ColumnName], lineNumber, ColumnName);
                 entry.ParseLatitude(segments[ColumnLatitude], lineNumber, ColumnLatitude);
                 entry.ParseLongitude(segments[ColumnLongitude], lineNumber, ColumnLongitude);

@@ -337,7 +337,7 @@ namespace GaltaRa.TrafficTools.Aviation.FlightSimulator
                 ID = ReadString(buffer, pointer, 4).Replace("\0", ""),
                 Latitude = { Value = GaltaRa.Utilities.General.Math.LatitudePsuedoDegreesToDegrees(BitConverter.ToInt32(buffer, pointer + 4)) },
                 Longitude = { Value = GaltaRa.Utilities.General.Math.LongitudePsuedoDegreesToDegrees(BitConverter.ToInt32(buffer, pointer + 8)) },
-                Elevation = (int)System.Math.Round(((double)BitConverter.ToInt32(buffer, pointer + 12)) * 3.280839895013123, 0)
+                Elevation = (int)System.Math.Round(BitConverter.ToInt32(buffer, pointer + 12) * Constants.METER_2_FEET, 0)
 
             };
         }
@@ -552,7 +552,7 @@ namespace GaltaRa.TrafficTools.Aviation.FlightSimulator
                 myBinWriter.Write(Airports[i].NullTerminatedID.ToCharArray());
                 myBinWriter.Write(GaltaRa.Utilities.General.Math.LatitudeDegreesToPsuedoDegrees(Airports[i].Latitude.Value));
                 myBinWriter.Write(GaltaRa.Utilities.General.Math.LongitudeDegreesToPsuedoDegrees(Airports[i].Longitude.Value));
-                myBinWriter.Write((int)System.Math.Round(Airports[i].Elevation * .3048));
+                myBinWriter.Write((int)System.Math.Round(Airports[i].Elevation * Constants.FEET_2_METER));
             }
         }
         public void WriteAircraft()
